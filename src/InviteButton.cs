@@ -1,0 +1,24 @@
+/*
+ * Button that plays the click sound and passes the tap to the leaderboard panel's invite-reward
+ * handler.
+ */
+using UnityEngine;
+
+public class InviteButton : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnClick(){
+        MusicManager.GetInstance().PlayButtonClickSound();
+        FacebookLeaderboardPannel.GetInstance().NotifyInviteRewardButtonClick();
+    }
+
+}

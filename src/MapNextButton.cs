@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class MapNextButton : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	/// <summary>
+	/// Plays the click sound, then switches to the second map.
+	/// </summary>
+	void OnClick()
+	{
+		MusicManager.GetInstance().PlaySE(MusicManager.SOUND_GENERAL_CLICK,100,MusicManager.SOUND_GENERAL_CHANNEL);
+		MapPanel.GetInstance().NotifyNextMapButtonClicked();
+	}
+}

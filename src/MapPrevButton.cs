@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class MapPrevButton : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	/// <summary>
+	/// Plays the click sound, then switches back to the first map.
+	/// </summary>
+	void OnClick()
+	{
+		MusicManager.GetInstance().PlaySE(MusicManager.SOUND_GENERAL_CLICK,100,MusicManager.SOUND_GENERAL_CHANNEL);
+		MapPanel.GetInstance().NotifyPrevMapButtonClicked();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class OptionsButton : MonoBehaviour {
+
+	/// <summary>
+	/// Click handler with no action; the button does nothing when pressed.
+	/// </summary>
+	void OnClick()
+	{
+		
+	
+	}
+}

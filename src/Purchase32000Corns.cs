@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class Purchase32000Corns : MonoBehaviour 
+{
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnClick()
+	{
+		// Blocks a second purchase while an earlier one is still pending.
+		if(IAPConnection.GetInstance().Purchasing)
+		{
+			MessageWindow.GetInstance().ShowWarning("Processing the previous request...Hold on please");
+			return;
+		}
+		IAPConnection.GetInstance().Buy32000Corns();
+	}
+}

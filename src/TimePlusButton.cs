@@ -1,0 +1,30 @@
+using UnityEngine;                    
+
+public class TimePlusButton : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	void OnClick(){
+		if(GameEngine.GetInstance().GameTimePlaying() == false){
+			Debug.Log("RefreshButton OnClick   but not playing");
+			return ;
+		}
+		
+		if(UserManager.GetInstance().Corns < UserManager.GetInstance().TIMEPLUS_COST_CORNS){
+			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+			return ;
+		}
+		
+		MusicManager.GetInstance().PlaySE(7, 100, 3);
+		// Adds 60 to the engine time; coins are charged after.
+		GameEngine.GetInstance().AddTime(60);		
+		
+		Umeng.GA.Use("pTime", 1, 60);
+		UserManager.GetInstance().UseCorns(UserManager.GetInstance().TIMEPLUS_COST_CORNS);
+	}
+}
