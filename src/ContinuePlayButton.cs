@@ -26,14 +26,14 @@ public class ContinuePlayButton : MonoBehaviour {
 			if(UserManager.GetInstance().Corns >= UserManager.GetInstance().CONTINUE_COST_CORNS)
 			{
 				UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAP);
-				MusicManager.GetInstance().PlaySE(MusicManager.SOUND_GENERAL_CLICK,100,MusicManager.SOUND_GENERAL_CHANNEL);
+				MusicManager.GetInstance().PlayButtonClickSound();
 				// The map is shown before the coins are deducted, so the view opens even if the
 				// charge step misbehaves.
 				UserManager.GetInstance().UseCorns(UserManager.GetInstance().CONTINUE_COST_CORNS);
 			}
 			else
 			{
-				MessageWindow.GetInstance().ShowMessage(string.Empty,"Not enough gold coins, get more now?" ,MessageWindow.FUN_MESSAGE_BOX_FORWARD_IAP_VIEW);
+				MessageWindow.GetInstance().ShowMessage(string.Empty,"Not enough gold coins, get more now?" ,MessageWindow.MESSAGE_WINDOW_BUY_CORNS_CONFIRM);
 			}
 		}
 	}

@@ -12,7 +12,7 @@ public class MapNextButton : MonoBehaviour {
 	/// </summary>
 	void OnClick()
 	{
-		MusicManager.GetInstance().PlaySE(MusicManager.SOUND_GENERAL_CLICK,100,MusicManager.SOUND_GENERAL_CHANNEL);
+		MusicManager.GetInstance().PlayButtonClickSound();
 		MapPanel.GetInstance().NotifyNextMapButtonClicked();
 	}
 }

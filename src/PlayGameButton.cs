@@ -21,7 +21,7 @@ public class PlayGameButton : MonoBehaviour {
 		}
 		else
 		{
-			MessageWindow.GetInstance().ShowMessage("Are you sure?","Your record will lost and you will start from leve 1-1, go on?",MessageWindow.FUN_MESSAGE_BOX_RESTART_GAME);
+			MessageWindow.GetInstance().ShowMessage("Are you sure?","Your record will lost and you will start from leve 1-1, go on?",MessageWindow.MESSAGE_WINDOW_NEW_GAME_CONFIRM);
 		}
 	}
 }
