@@ -109,7 +109,7 @@ namespace Facebook.Unity
         static Result Query(string query)
         {
             byte[] body = Web.Get("https://graph.facebook.com/" + query.TrimStart('/'), out long status, out string error);
-            if (body == null) return new Result { Error = error };
+            if (status != 200) return new Result { Error = error };
             var result = new Result { RawResult = System.Text.Encoding.UTF8.GetString(body) };
             var texture = new Texture2D(2, 2);
             if (texture.LoadImage(body)) result.Texture = texture;

@@ -70,11 +70,25 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in live)
                 if (mb.started && Runs(mb)) mb.Call("Update");
             foreach (Coroutine co in coroutines.ToList())
-                if (!co.done && co.Ready()) co.Step();
+                if (!co.done && co.Ready()) Guard(co.Step);
             coroutines.RemoveAll(c => c.done);
             foreach (MonoBehaviour mb in Live())
                 if (mb.started && Runs(mb)) mb.Call("OnGUI");
             FlushDestroyed();
+        }
+
+        /// <summary>Unity logs an exception thrown by a script's callback and goes on with the frame.</summary>
+        internal static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Exception inner = e is System.Reflection.TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
+                Debug.LogError(inner);
+            }
         }
 
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
@@ -151,6 +165,19 @@ namespace UnityEngine
         internal bool Ready() => Time.time >= wakeTime - 1e-5f && (waitFor == null || waitFor());
 
         internal void Step()
+        {
+            try
+            {
+                StepOn();
+            }
+            catch (Exception)
+            {
+                done = true;
+                throw;
+            }
+        }
+
+        void StepOn()
         {
             waitFor = null;
             while (stack.Count > 0)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's web access (UnityWebRequest, UnityWebRequestTexture, WWW): the
 // folder in the setting GAME_WEB_DIR stands in for the web. https://HOST/PATH?QUERY is answered
-// from the file HOST/PATH there (HOST/index for an empty path), 404 when it is missing, and a
+// from the file HOST/PATH there (HOST/PATH/index where HOST/PATH is a folder or the path is empty), 404 when it is missing, and a
 // network error when the setting is unset. What is sent (PUT) is stored under GAME_DATA_DIR/web
 // and read back from there first.
 using System;
@@ -18,7 +18,7 @@ namespace UnityEngine
         {
             var uri = new Uri(url);
             string path = uri.AbsolutePath.Trim('/');
-            return Path.Combine(uri.Host, path.Length == 0 ? "index" : path);
+            return Path.Combine(uri.Host, path);
         }
 
         /// <summary>The answer to a GET: the body, or null and a status code and error.</summary>
@@ -34,11 +34,12 @@ namespace UnityEngine
                 return null;
             }
             string file = File.Exists(sent) ? sent : Path.Combine(Folder ?? "", relative);
+            if (Directory.Exists(file)) file = Path.Combine(file, "index");
             if (!File.Exists(file))
             {
                 status = 404;
                 error = "HTTP/1.1 404 Not Found";
-                return null;
+                return new byte[0];
             }
             status = 200;
             return File.ReadAllBytes(file);
@@ -124,7 +125,8 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            bytes = Web.Get(url, out _, out string failure);
+            bytes = Web.Get(url, out long status, out string failure);
+            if (status != 200) bytes = null;
             error = failure;
         }
 

@@ -152,7 +152,7 @@ namespace UnityEngine
                     MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(x => string.Equals(x.Name, method, StringComparison.OrdinalIgnoreCase) && x.GetParameters().Length <= 1);
                     if (m == null) continue;
-                    m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
+                    Engine.Guard(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
                     break;
                 }
             }
@@ -255,8 +255,10 @@ namespace UnityEngine
                 MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
                     null, args.Select(a => a.GetType()).ToArray(), null);
                 if (m == null) continue;
-                object result = m.Invoke(this, args);
-                if (result is IEnumerator routine) StartCoroutine(routine);
+                Engine.Guard(() =>
+                {
+                    if (m.Invoke(this, args) is IEnumerator routine) StartCoroutine(routine);
+                });
                 return;
             }
         }
@@ -265,7 +267,7 @@ namespace UnityEngine
         {
             var co = new Coroutine(this, routine);
             Engine.coroutines.Add(co);
-            co.Step();
+            Engine.Guard(co.Step);
             return co;
         }
         public Coroutine StartCoroutine(string method)
