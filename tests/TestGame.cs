@@ -22,11 +22,15 @@ public sealed class TestGame : IDisposable
     public readonly StringWriter Output = new StringWriter();
     public GameHost Host;
 
-    public TestGame(string dataDir = null, bool web = true, int seed = 1)
+    public TestGame(string dataDir = null, bool web = true, int seed = 1, string webDir = null)
     {
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game-data").FullName;
-        WebDir = Directory.CreateTempSubdirectory("game-web").FullName;
-        CopyFolder(Path.Combine(AppContext.BaseDirectory, "web"), WebDir);
+        WebDir = webDir;
+        if (WebDir == null)
+        {
+            WebDir = Directory.CreateTempSubdirectory("game-web").FullName;
+            CopyFolder(Path.Combine(AppContext.BaseDirectory, "web"), WebDir);
+        }
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("GAME_WEB_DIR", web ? WebDir : null);
         ResetStatics();
@@ -76,8 +80,8 @@ public sealed class TestGame : IDisposable
 
     public string Screen() => Do("show");
 
-    /// <summary>A restart of the program on the same data folder.</summary>
-    public TestGame Restart(bool web = true) => new TestGame(DataDir, web);
+    /// <summary>A restart of the program on the same data and web folders.</summary>
+    public TestGame Restart(bool web = true) => new TestGame(DataDir, web, webDir: WebDir);
 
     public void Dispose() { }
 }
