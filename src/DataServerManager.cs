@@ -34,11 +34,21 @@ public class DataServerManager
         {
             return;
         }
+        FacebookLeaderboardPannel.GetInstance().StartCoroutine(UploadUserDataCo(Facebook_ID));
+    }
+
+    /// <summary>
+    /// Sends on the next frame, so a stage or coin change made in this frame (the Stage setter
+    /// asks for the upload before it stores the new stage) goes with it.
+    /// </summary>
+    private IEnumerator UploadUserDataCo(string id)
+    {
+        yield return null;
         UserData data = new UserData();
-        data.id = Facebook_ID;
+        data.id = id;
         data.stage = UserManager.GetInstance().Stage;
         data.coins = UserManager.GetInstance().Corns;
-        UnityWebRequest.Put(DATA_SERVER_URL + Facebook_ID, JsonUtility.ToJson(data)).SendWebRequest();
+        UnityWebRequest.Put(DATA_SERVER_URL + id, JsonUtility.ToJson(data)).SendWebRequest();
     }
 
     public void ReadUserDataFromServer()
