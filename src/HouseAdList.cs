@@ -139,8 +139,8 @@ public class HouseAdList : MonoBehaviour {
 		// defaults stay.
 		if (houseAdPicNumber >= this.houseAdListCount) {
 			for (int i=0; i<this.houseAdListCount; i++) {
-				// All slots are cleared first, and each new pick is excluded by the slots filled
-				// after it.
+				// All slots are cleared first; each pick is then kept in its slot at once, so the
+				// picks for the next slots exclude it.
 				this.adIndex[i] = -1;
 				this.adItemScript[i].AdIndex = -1;
 			}
@@ -150,6 +150,7 @@ public class HouseAdList : MonoBehaviour {
 				int newAdIndex;
 				Texture2D newTex = HouseAdManager.GetInstance().GetHouseAdTextureExcept(this.adIndex, out newAdIndex);
 				if (newTex != null) {
+					this.adIndex[i] = newAdIndex;
 					print ("Loop a new house adIndex=" + newAdIndex + ", tex.width=" + newTex.width + ",tex.height=" + newTex.height);
 					StartCoroutine(this.ChangeAdPicCo(newAdIndex, newTex, i));
 				}

@@ -5,17 +5,6 @@ using Xunit;
 
 public class AdTests
 {
-    /// <summary>Runs the commands and returns what the engine logged meanwhile.</summary>
-    static string Log(TestGame game, params string[] commands)
-    {
-        TextWriter stderr = Console.Error;
-        var log = new StringWriter();
-        Console.SetError(log);
-        try { game.Do(commands); }
-        finally { Console.SetError(stderr); }
-        return log.ToString();
-    }
-
     [Fact]
     public void FreeCoinsOfferAVideoFirstThenRewardAHundred()
     {
@@ -43,14 +32,14 @@ public class AdTests
     {
         var game = PlayTests.Play();
         GameEngine.GetInstance().timeLimit = 0;
-        Assert.Contains("Unity Ads shown", Log(game, "wait 2.5"));
+        Assert.Contains("Unity Ads shown", game.Log("wait 2.5"));
         UserManager.GetInstance().Stage = 2;
         game.Do("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3");
-        Assert.Contains("AdColony interstitial shown", Log(game, "tap PauseButton", "wait 1.2", "tap PauseNewGameButton"));
-        Assert.Contains("AdMob interstitial shown", Log(game, "wait 4", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
+        Assert.Contains("AdColony interstitial shown", game.Log("tap PauseButton", "wait 1.2", "tap PauseNewGameButton"));
+        Assert.Contains("AdMob interstitial shown", game.Log("wait 4", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
         AdBannerManager.GetInstance().DisableAd();
         game.Do("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3");
-        Assert.DoesNotContain("shown", Log(game, "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
+        Assert.DoesNotContain("shown", game.Log("tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
     }
 
     [Fact]
@@ -60,7 +49,7 @@ public class AdTests
         File.WriteAllText(Path.Combine(game.WebDir, "ads-config.example/AdsConfig/InterstitialConfig.php"), "2\n");
         game.Restart().Do("wait 0.1");
         game = game.Restart();
-        Assert.Contains("AdMob interstitial shown", Log(game, "tap ContinuePlayButton", "tap ContinueGoButton", "wait 3", "tap NOButton", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
-        Assert.Contains("AdMob interstitial shown", Log(game, "tap ContinuePlayButton", "tap ContinueGoButton", "wait 3", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
+        Assert.Contains("AdMob interstitial shown", game.Log("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3", "tap NOButton", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
+        Assert.Contains("AdMob interstitial shown", game.Log("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3", "tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
     }
 }

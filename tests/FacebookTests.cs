@@ -62,12 +62,8 @@ public class FacebookTests
         Assert.Contains("Login you facebook first, continue?", game.Do("tap InviteFreeCoinsButton", "show"));
         game.Do("tap NOButton", "tap FacebookButtonScript");
         Assert.Contains("FacebookWindow/InviteButton", game.Screen());
-        var log = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(log);
-        try { game.Do("tap FacebookLoginButton", "wait 0.1", "tap NOButton", "tap InviteButton", "tap InviteFreeCoinsButton"); }
-        finally { Console.SetError(stderr); }
-        Assert.Equal(2, log.ToString().Split('\n').Count(l => l.StartsWith("Facebook app invite sent")));
+        string log = game.Log("tap FacebookLoginButton", "wait 0.1", "tap NOButton", "tap InviteButton", "tap InviteFreeCoinsButton");
+        Assert.Equal(2, log.Split('\n').Count(l => l.StartsWith("Facebook app invite sent")));
         Assert.DoesNotContain("FacebookWindow/InviteButton", game.Do("tap CloseFacebookWindowButton", "show"));
     }
 

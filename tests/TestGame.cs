@@ -80,6 +80,17 @@ public sealed class TestGame : IDisposable
 
     public string Screen() => Do("show");
 
+    /// <summary>Runs the commands and returns what the engine logged meanwhile.</summary>
+    public string Log(params string[] commands)
+    {
+        TextWriter stderr = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        try { Do(commands); }
+        finally { Console.SetError(stderr); }
+        return log.ToString();
+    }
+
     /// <summary>A restart of the program on the same data and web folders.</summary>
     public TestGame Restart(bool web = true) => new TestGame(DataDir, web, webDir: WebDir);
 
