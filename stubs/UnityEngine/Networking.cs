@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's web access (UnityWebRequest, UnityWebRequestTexture, WWW): the
 // folder in the setting GAME_WEB_DIR stands in for the web. https://HOST/PATH?QUERY is answered
-// from the file HOST/PATH there (HOST/PATH/index where HOST/PATH is a folder or the path is empty), 404 when it is missing, and a
-// network error when the setting is unset. What is sent (PUT) is stored under GAME_DATA_DIR/web
-// and read back from there first.
+// from the file HOST/PATH there (HOST/PATH/index where that is a folder), 404 when it is missing,
+// and a network error when the setting is unset. What is sent (PUT) is stored under
+// GAME_DATA_DIR/web and read back from there first.
 using System;
 using System.IO;
 using System.Text;
