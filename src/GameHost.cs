@@ -140,10 +140,12 @@ public class GameHost
         return Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<GameCube>()).Where(c => c != null);
     }
 
+    /// <summary>Active, not shrunk away and not moved off the screen, as the views hide panels.</summary>
     static bool Visible(GameObject go)
     {
         Vector3 scale = go.transform.lossyScale;
-        return go.activeInHierarchy && Math.Abs(scale.x) >= 0.01f && Math.Abs(scale.y) >= 0.01f;
+        return go.activeInHierarchy && Math.Abs(scale.x) >= 0.01f && Math.Abs(scale.y) >= 0.01f
+            && Math.Abs(go.transform.position.x) < Screen.width;
     }
 
     static string PathOf(Transform t)

@@ -338,7 +338,7 @@ public class GameScene
         GameObject go = new GameObject(name);
         if (parent != null)
         {
-            go.transform.parent = parent;
+            go.transform.SetParent(parent, false);
         }
         foreach (Type c in components)
         {
@@ -352,7 +352,7 @@ public class GameScene
         GameObject go = new GameObject(name);
         if (parent != null)
         {
-            go.transform.parent = parent;
+            go.transform.SetParent(parent, false);
         }
         bool sprite = Array.Exists(components, c => typeof(UISprite).IsAssignableFrom(c));
         UISprite s = (sprite ? go.AddComponent(Array.Find(components, c => typeof(UISprite).IsAssignableFrom(c))) : go.AddComponent(typeof(UISprite))) as UISprite;
