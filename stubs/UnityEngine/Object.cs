@@ -150,7 +150,7 @@ namespace UnityEngine
                 for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                 {
                     MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => string.Equals(x.Name, method, StringComparison.OrdinalIgnoreCase) && x.GetParameters().Length <= 1);
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
                     if (m == null) continue;
                     Engine.Guard(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
                     break;
