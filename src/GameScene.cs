@@ -349,17 +349,12 @@ public class GameScene
 
     static GameObject Sprite(string name, Transform parent, string spriteName, params Type[] components)
     {
-        GameObject go = new GameObject(name);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        bool sprite = Array.Exists(components, c => typeof(UISprite).IsAssignableFrom(c));
-        UISprite s = (sprite ? go.AddComponent(Array.Find(components, c => typeof(UISprite).IsAssignableFrom(c))) : go.AddComponent(typeof(UISprite))) as UISprite;
-        s.spriteName = spriteName;
+        Type spriteType = Array.Find(components, c => typeof(UISprite).IsAssignableFrom(c)) ?? typeof(UISprite);
+        GameObject go = Make(name, parent, spriteType);
+        go.GetComponent<UISprite>().spriteName = spriteName;
         foreach (Type c in components)
         {
-            if (!typeof(UISprite).IsAssignableFrom(c))
+            if (c != spriteType)
             {
                 go.AddComponent(c);
             }
