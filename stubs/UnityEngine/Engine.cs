@@ -39,7 +39,6 @@ namespace UnityEngine
         public static GameObject MakeAsset(GameObject go)
         {
             go.isAsset = true;
-            foreach (Transform t in go.transform) scene.Remove(t.gameObject);
             RemoveTree(go);
             return go;
         }
