@@ -36,7 +36,10 @@ public class GameHost
         Engine.Step(FRAME_TIME);
     }
 
-    /// <summary>Carries out one command; false once the program should end.</summary>
+    /// <summary>
+    /// Carries out one command; false once the program should end. A finger's command takes a
+    /// frame, as no player taps twice within one.
+    /// </summary>
     public bool Execute(string line)
     {
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -48,12 +51,15 @@ public class GameHost
         {
         case "tap":
             Tap(string.Join(" ", words.Skip(1)));
+            _runFrames(1);
             break;
         case "touch":
             Touch(int.Parse(words[1]), int.Parse(words[2]), Vector2.zero);
+            _runFrames(1);
             break;
         case "swipe":
             Touch(int.Parse(words[1]), int.Parse(words[2]), Direction(words[3]));
+            _runFrames(1);
             break;
         case "key":
             if (words[1] == "escape")
