@@ -49,7 +49,6 @@ namespace UnityEngine
             return stream.ToArray();
         }
 
-        public void Apply() { }
     }
 
     public class Shader : Object
@@ -87,11 +86,9 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleEmitter : Component

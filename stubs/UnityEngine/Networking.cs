@@ -72,7 +72,6 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public bool isHttpError => responseCode >= 400;
         public bool isDone { get; private set; }
 
         UnityWebRequest(string url, string method, byte[] body)
@@ -120,7 +119,6 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; }
         public byte[] bytes { get; }
-        public string text => bytes == null ? null : Encoding.UTF8.GetString(bytes);
 
         public WWW(string url)
         {

@@ -68,8 +68,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object o) { if (!ReferenceEquals(o, null)) Engine.pendingDestroy.Add(o); }
-        public static void Destroy(Object o, float delay) => Destroy(o);
-        public static void DontDestroyOnLoad(Object o) { }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -129,15 +127,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public Component GetComponentInChildren(Type type)
-        {
-            Component c = GetComponent(type);
-            if (c != null) return c;
-            foreach (Transform child in transform.children)
-                if ((c = child.gameObject.GetComponentInChildren(type)) != null) return c;
-            return null;
-        }
-        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
 
         public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
         public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
@@ -212,11 +201,8 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get; set; }
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public void SendMessage(string method, object value = null) => owner.SendMessage(method, value);
     }
 
@@ -233,7 +219,6 @@ namespace UnityEngine
                 if (gameObject.activeInHierarchy && this is MonoBehaviour mb) mb.Call(value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -275,15 +260,6 @@ namespace UnityEngine
             MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true; }
-        public void Invoke(string method, float delay) => StartCoroutine(Delay(method, delay));
-        IEnumerator Delay(string method, float delay)
-        {
-            yield return new WaitForSeconds(delay);
-            Call(method);
-        }
-
         public static void print(object message) => Debug.Log(message);
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
             if (before != gameObject.activeInHierarchy) NotifyActive(gameObject.activeInHierarchy);
         }
 
-        public void SetParent(Transform value) => parent = value;
         public void SetParent(Transform value, bool worldPositionStays) { if (worldPositionStays) parent = value; else SetParentLocal(value); }
 
         internal void CopyLocal(Transform other)
@@ -89,8 +88,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 
-        public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
         public void RotateAround(Vector3 axis, float angle) => Rotate(axis, angle);
         public Transform root => parentValue == null ? this : parentValue.root;
