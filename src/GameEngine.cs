@@ -507,7 +507,7 @@ public class GameEngine : MonoBehaviour
 
 	public void GameVictoryPending()
 	{
-		if(_pendingGameLose ||_pendingGameVictory)
+		if(_pendingGameLose ||_pendingGameVictory ||_gamePendingV)
 		{
 			return;
 		}
