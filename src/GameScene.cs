@@ -28,6 +28,7 @@ public class GameScene
         engine.tileHeight = TILE_SIZE;
         engine._cubeTypeCount = 7;
         engine._cubeMoveSpeed = 600f;
+        engine.timeMode = true;
         engine.cubePrefab = JewelPrefab();
         engine.cubeBackgroundPrefab = Prefab(Sprite("CubeBackground", null, "cubeBackground", typeof(GameCubeBackground)));
         engine.cubeBuletFire = Prefab(Make("ScoreBulet", null, typeof(ScoreBulet), typeof(CubeBuletScript)));

@@ -8,14 +8,23 @@ public class ToolTests
 {
     static int Code(int row, int col) => PlayTests.Code(row, col);
 
+    static int SecondsLeft(TestGame game)
+    {
+        var clock = System.Text.RegularExpressions.Regex.Match(game.Screen(), @"Time-Label: (\d+) : (\d+)");
+        return int.Parse(clock.Groups[1].Value) * 60 + int.Parse(clock.Groups[2].Value);
+    }
+
     [Fact]
     public void PauseStopsTheBoardAndItsButtonsResumeRestartOrLeave()
     {
         var game = PlayTests.Play(stage: 2);
+        int before = SecondsLeft(game);
         game.Do("tap PauseButton", "wait 1.2");
         Assert.True(GameEngine.GetInstance().IsGamePause());
+        System.Threading.Thread.Sleep(3000);   // the clock reads the wall time
         game.Do("tap PauseContinueButton", "wait 1.2");
         Assert.False(GameEngine.GetInstance().IsGamePause());
+        Assert.InRange(before - SecondsLeft(game), 0, 1);
 
         game.Do("key escape", "wait 1.2", "tap PausePanelClick", "wait 1.2");
         Assert.False(GameEngine.GetInstance().IsGamePause());
