@@ -283,7 +283,7 @@ public class GameScene
     static GameObject FacebookWindow(Transform parent, FacebookLeaderboardPannel facebook)
     {
         GameObject window = Make("FacebookWindow", parent);
-        GameObject login = Make("FacebookLoginButton", window.transform, typeof(FacebookLoginButton), typeof(FacebookLoginButtonClickScript));
+        GameObject login = Make("FacebookLoginButton", window.transform, typeof(FacebookLoginButton));
         Sprite("Sprite (facebookLoginButton)", login.transform, "facebookLoginButton");
         Sprite("Sprite (facebookIcon)", login.transform, "facebookIcon");
         Button("InviteButton", window.transform, typeof(InviteButton));

@@ -7,7 +7,7 @@ public class CloudSaveTests
     static string Stored(TestGame game) => File.ReadAllText(Path.Combine(game.DataDir, "web/data.example/users/1001"));
 
     [Fact]
-    public void OnceLoggedInCoinsAndStageGoToTheDataServerAndAHigherStageComesBack()
+    public void OnceLoggedInCoinsAndStageGoToTheDataServerAndAtTheNextStartAHigherStageAndTheFriendsComeBack()
     {
         var game = new TestGame();
         UserManager.GetInstance().AddCorns(1);
@@ -22,12 +22,13 @@ public class CloudSaveTests
 
         File.WriteAllText(Path.Combine(game.DataDir, "web/data.example/users/1001"), "{\"id\":\"1001\",\"stage\":40,\"coins\":1}");
         game = game.Restart();
-        game.Do("tap FacebookConnectButton", "wait 0.1");
+        string map = game.Do("wait 0.1", "tap ContinuePlayButton", "show");
         Assert.Equal(40, UserManager.GetInstance().Stage);
+        Assert.Contains("FriendIcons1/FriendIcon(Clone)/PlayerName-Label: Ada Example", map);
 
         File.WriteAllText(Path.Combine(game.DataDir, "web/data.example/users/1001"), "{\"id\":\"1001\",\"stage\":2,\"coins\":1}");
         game = game.Restart();
-        game.Do("tap FacebookConnectButton", "wait 0.1");
+        game.Do("wait 0.1");
         Assert.Equal(40, UserManager.GetInstance().Stage);
     }
 }

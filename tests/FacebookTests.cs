@@ -22,7 +22,11 @@ public class FacebookTests
         Assert.Contains("FriendIcons2/FriendIcon(Clone)/PlayerName-Label: Milo Example", game.Do("tap MapNextButton", "show"));
         Assert.True(UserProfileImageManager.GetInstance().IsHaveProfile("1002"));
 
+        string me = Path.Combine(game.WebDir, "graph.facebook.com/me/index");
+        File.Move(me, me + ".away");
         game = game.Restart();
+        File.Move(me + ".away", me);
+        Assert.Contains("FacebookConnectButton/Label: Connect", game.Do("wait 0.1", "show"));
         game.Do("tap FacebookConnectButton", "wait 0.1");
         Assert.Equal(4000, UserManager.GetInstance().Corns);
         Assert.Contains("Message-Label: Facebook connection established!", game.Screen());
@@ -64,6 +68,7 @@ public class FacebookTests
         Assert.Contains("FacebookWindow/InviteButton", game.Screen());
         string log = game.Log("tap FacebookLoginButton", "wait 0.1", "tap NOButton", "tap InviteButton", "tap InviteFreeCoinsButton");
         Assert.Equal(2, log.Split('\n').Count(l => l.StartsWith("Facebook app invite sent")));
+        Assert.Single(log.Split('\n'), l => l.Contains("NotifyLoginButtonClicked  enter"));
         Assert.DoesNotContain("FacebookWindow/InviteButton", game.Do("tap CloseFacebookWindowButton", "show"));
     }
 

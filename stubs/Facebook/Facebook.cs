@@ -1,6 +1,8 @@
-// Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service: FB.Init calls back at once;
-// logging in takes the user in graph.facebook.com/me under the web folder (GAME_WEB_DIR) with the
-// permissions asked for, and fails where there is none; FB.API answers a query from the file at
+// Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service: logging in takes the user in
+// graph.facebook.com/me under the web folder (GAME_WEB_DIR) with the permissions asked for, and
+// fails where there is none; the session (user id, permissions) is kept in facebook-session under
+// GAME_DATA_DIR until logging out, and FB.Init brings it back while /me still answers that id,
+// then calls back on the next frame; FB.API answers a query from the file at
 // its path there (JSON as RawResult and ResultDictionary, a picture as Texture), an error result
 // when missing; ShareLink and AppInvite succeed with a new post id.
 using System;
@@ -74,9 +76,24 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
+        static string SessionFile => System.IO.Path.Combine(PlayerPrefs.DataFolder, "facebook-session");
+
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            if (System.IO.File.Exists(SessionFile))
+            {
+                string[] session = System.IO.File.ReadAllLines(SessionFile);
+                Result me = Query("/me");
+                if (me.Error == null && me.ResultDictionary.TryGetValue("id", out object id) && (string)id == session[0])
+                    AccessToken.CurrentAccessToken = new AccessToken { UserId = session[0], TokenString = Guid.NewGuid().ToString("N"), Permissions = session[1].Split(',').ToList() };
+            }
+            Engine.coroutines.Add(new Coroutine(null, NextFrame(onInitComplete)));
+        }
+
+        static System.Collections.IEnumerator NextFrame(InitDelegate onInitComplete)
+        {
+            yield return null;
             onInitComplete?.Invoke();
         }
 
@@ -95,13 +112,18 @@ namespace Facebook.Unity
                     TokenString = Guid.NewGuid().ToString("N"),
                     Permissions = held.Union(permissions).ToList(),
                 };
+                System.IO.File.WriteAllLines(SessionFile, new[] { (string)id, Utilities.ToCommaSeparateList(AccessToken.CurrentAccessToken.Permissions) });
                 me = new Result { RawResult = me.RawResult, ResultDictionary = me.ResultDictionary, AccessToken = AccessToken.CurrentAccessToken };
             }
             else me = new Result { Error = "Login failed: no user", Cancelled = true };
             callback?.Invoke(me);
         }
 
-        public static void LogOut() => AccessToken.CurrentAccessToken = null;
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+            System.IO.File.Delete(SessionFile);
+        }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null) =>
             callback?.Invoke(Query(query));
