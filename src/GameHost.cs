@@ -151,7 +151,7 @@ public class GameHost
     {
         Vector3 scale = go.transform.lossyScale;
         return go.activeInHierarchy && Math.Abs(scale.x) >= 0.01f && Math.Abs(scale.y) >= 0.01f
-            && Math.Abs(go.transform.position.x) < Screen.width;
+            && Math.Abs(go.transform.position.x) < Screen.width && Math.Abs(go.transform.position.y) < Screen.height;
     }
 
     static string PathOf(Transform t)
@@ -159,14 +159,15 @@ public class GameHost
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>The screen: the view, the visible labels and sprites, and the board.</summary>
+    /// <summary>The screen: the view, the visible labels, sprites and pictures, and the board.</summary>
     void Show()
     {
         _output.WriteLine("view " + UIManager.GetInstance().CurrentView());
         GameObject engine = GameEngine.GetInstance().gameObject;
         foreach (GameObject go in Engine.Objects.ToList())
         {
-            if (!Visible(go) || go.transform.root.gameObject == engine)
+            UIWidget widget = go.GetComponent<UIWidget>();
+            if (!Visible(go) || go.transform.root.gameObject == engine || widget != null && widget.alpha == 0)
             {
                 continue;
             }
@@ -179,6 +180,11 @@ public class GameHost
             if (sprite != null)
             {
                 _output.WriteLine("sprite " + PathOf(go.transform) + ": " + sprite.spriteName);
+            }
+            UITexture texture = go.GetComponent<UITexture>();
+            if (texture != null && texture.mainTexture != null)
+            {
+                _output.WriteLine("texture " + PathOf(go.transform) + ": " + texture.mainTexture.width + "x" + texture.mainTexture.height);
             }
         }
         List<GameCube> jewels = Jewels().ToList();

@@ -160,7 +160,7 @@ public class GameScene
         Button("TimePlusButton", t, typeof(TimePlusButton));
         GameObject chui = Make("ChuiButton", t, typeof(UIImageButton), typeof(ChuiButton));
         Sprite("Background", chui.transform, "chui", typeof(UISlicedSprite));
-        Sprite("ChuiScript", t, "chuiIcon", typeof(ChuiScript));
+        Sprite("ChuiScript", t, "chuiIcon", typeof(ChuiScript)).transform.localPosition = new Vector3(0, 2000, -2);
         Sprite("GameHint", t, "hintArrow", typeof(GameHint));
         return view;
     }

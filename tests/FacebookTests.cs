@@ -19,6 +19,7 @@ public class FacebookTests
         Assert.Contains("label UI Root/MainView/FacebookConnectButton/Label: Connected", screen);
         string map = game.Do("tap NOButton", "tap ContinuePlayButton", "show");
         Assert.Contains("FriendIcons1/FriendIcon(Clone)/PlayerName-Label: Ada Example", map);
+        Assert.Contains("FriendIcons1/FriendIcon(Clone)/Texture: 128x128", map);
         Assert.Contains("FriendIcons2/FriendIcon(Clone)/PlayerName-Label: Milo Example", game.Do("tap MapNextButton", "show"));
         Assert.True(UserProfileImageManager.GetInstance().IsHaveProfile("1002"));
 

@@ -12,7 +12,9 @@ public class HouseAdTests
     public void KeptPicturesPopTheWindowFromStageTwoEvenOffline()
     {
         var game = new TestGame();
-        Assert.DoesNotContain("HouseAdWindow", game.Do("wait 0.5", "show"));
+        string screen = game.Do("wait 0.5", "show");
+        Assert.DoesNotContain("HouseAdWindow", screen);
+        Assert.DoesNotContain("CrossPromotionDownloadButtonScript", screen);
         Assert.Equal(3, HouseAdManager.GetInstance().GetHouseAdPicNumber());
         UserManager.GetInstance().Stage = 2;
 
@@ -21,7 +23,7 @@ public class HouseAdTests
         HouseAdListItem[] slots = Slots();
         Assert.Equal(2, slots.Length);
         Assert.NotEqual(slots[0].AdIndex, slots[1].AdIndex);
-        Assert.All(slots, s => Assert.NotNull(s.GetComponent<UITexture>().mainTexture));
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(game.Screen(), @"texture .*HouseAdListItem\S*: \d+x\d+").Count);
         string package = HouseAdManager.GetInstance().GetHouseAdAndroidPackageId(slots[0].AdIndex);
         Assert.Contains("open URL market://details?id=" + package, game.Do("tap HouseAdListItem"));
         Assert.DoesNotContain("HouseAdWindow", game.Do("tap HouseAdWindowCloseButton", "wait 0.1", "show"));

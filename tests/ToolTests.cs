@@ -58,8 +58,10 @@ public class ToolTests
     public void HammerAimsThenStrikesAJewelAndCharges()
     {
         var game = PlayTests.Play();
+        Assert.DoesNotContain("ChuiScript: chuiIcon", game.Screen());
         game.Do("tap ChuiButton", "touch 4 4");
         Assert.True(GameEngine.GetInstance().ChuiMode);
+        Assert.Contains("ChuiScript: chuiIcon", game.Screen());
         Assert.Equal(2000, UserManager.GetInstance().Corns);
         game.Do("touch 4 4", "wait 2");
         Assert.False(GameEngine.GetInstance().ChuiMode);
