@@ -2631,7 +2631,7 @@ public class GameEngine : MonoBehaviour
 
 	public void GameResume()
 	{
-		if(timeMode)
+		if(timeMode && _gamePause)
 		{
 			System.DateTime currentPauseTime = System.DateTime.Now;
 			_gameStartTime = _gameStartTime.AddMilliseconds(currentPauseTime.Subtract(backupPauseTime).TotalMilliseconds);

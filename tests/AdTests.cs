@@ -21,9 +21,12 @@ public class AdTests
         var game = PlayTests.Play();
         var start = typeof(GameEngine).GetField("_gameStartTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         start.SetValue(GameEngine.GetInstance(), DateTime.Now.AddSeconds(-100));
-        game.Do("tap PauseButton", "wait 1.2", "tap VideoAdsStageBonusButton", "wait 0.1");
+        game.Do("tap PauseButton", "wait 1.2");
+        System.Threading.Thread.Sleep(2000);   // paused on the wall clock that the game reads
+        game.Do("tap VideoAdsStageBonusButton", "wait 0.1");
         Assert.False(GameEngine.GetInstance().IsGamePause());
         Assert.Contains("Time-Label: 4 : 20", game.Screen());
+        Assert.Contains("Time-Label: 4 : 20", game.Do("tap PauseContinueButton", "wait 1.2", "show"));
         Assert.True(GameEngine.GetInstance().VideoAdsBonusFlag);
     }
 
