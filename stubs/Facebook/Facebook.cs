@@ -7,6 +7,7 @@
 // when missing; ShareLink and AppInvite succeed with a new post id.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -76,14 +77,14 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
-        static string SessionFile => System.IO.Path.Combine(PlayerPrefs.DataFolder, "facebook-session");
+        static string SessionFile => Path.Combine(PlayerPrefs.DataFolder, "facebook-session");
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
-            if (System.IO.File.Exists(SessionFile))
+            if (File.Exists(SessionFile))
             {
-                string[] session = System.IO.File.ReadAllLines(SessionFile);
+                string[] session = File.ReadAllLines(SessionFile);
                 Result me = Query("/me");
                 if (me.Error == null && me.ResultDictionary.TryGetValue("id", out object id) && (string)id == session[0])
                     AccessToken.CurrentAccessToken = new AccessToken { UserId = session[0], TokenString = Guid.NewGuid().ToString("N"), Permissions = session[1].Split(',').ToList() };
@@ -112,7 +113,7 @@ namespace Facebook.Unity
                     TokenString = Guid.NewGuid().ToString("N"),
                     Permissions = held.Union(permissions).ToList(),
                 };
-                System.IO.File.WriteAllLines(SessionFile, new[] { (string)id, Utilities.ToCommaSeparateList(AccessToken.CurrentAccessToken.Permissions) });
+                File.WriteAllLines(SessionFile, new[] { (string)id, Utilities.ToCommaSeparateList(AccessToken.CurrentAccessToken.Permissions) });
                 me = new Result { RawResult = me.RawResult, ResultDictionary = me.ResultDictionary, AccessToken = AccessToken.CurrentAccessToken };
             }
             else me = new Result { Error = "Login failed: no user", Cancelled = true };
@@ -122,7 +123,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
-            System.IO.File.Delete(SessionFile);
+            File.Delete(SessionFile);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null) =>
