@@ -178,6 +178,10 @@ public class AdBannerManager : MonoBehaviour
 		adDisabled = 0;
 		PlayerPrefs.SetInt (RECORD_NAME, adDisabled);
 		PlayerPrefs.Save ();
+		// Ads disabled at launch skipped the interstitial setup, so it is done now.
+		if (interstitial == null) {
+			this.InterstitialADInit ();
+		}
 		//显示广告
 		if (bannerView != null) {
 			bannerView.Show();

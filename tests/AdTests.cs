@@ -43,6 +43,10 @@ public class AdTests
         AdBannerManager.GetInstance().DisableAd();
         game.Do("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3");
         Assert.DoesNotContain("shown", game.Log("tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
+        game = game.Restart();
+        AdBannerManager.GetInstance().EnableAd();
+        game.Do("tap ContinuePlayButton", "tap ContinueGoButton", "wait 3");
+        Assert.Contains("AdMob interstitial shown", game.Log("tap PauseButton", "wait 1.2", "tap PauseBackButton1"));
     }
 
     [Fact]
