@@ -42,8 +42,8 @@ public class HouseAdManager : MonoBehaviour
 	public const string HOUSE_AD_PIC_TEXTURE_HEIGHT= "HouseAdPicHeight";
 
 	public const string HOUSE_AD_ICON_TEXTURE= "HouseAdIcon";
-	public const string HOUSE_AD_ICON_TEXTURE_WIDTH= "HouseAdPicWidth";
-	public const string HOUSE_AD_ICON_TEXTURE_HEIGHT= "HouseAdPicHeight";
+	public const string HOUSE_AD_ICON_TEXTURE_WIDTH= "HouseAdIconWidth";
+	public const string HOUSE_AD_ICON_TEXTURE_HEIGHT= "HouseAdIconHeight";
 
 
 
@@ -647,8 +647,8 @@ public class HouseAdManager : MonoBehaviour
 			Debug.Log("SaveIconToRecord  SaveProfile length=" + s.Length   );
 		
 		PlayerPrefs.SetString( HOUSE_AD_ICON_TEXTURE + gameName, s );
-		PlayerPrefs.SetInt( HOUSE_AD_PIC_TEXTURE_WIDTH + gameName, texture.width );
-		PlayerPrefs.SetInt( HOUSE_AD_PIC_TEXTURE_HEIGHT + gameName, texture.height );
+		PlayerPrefs.SetInt( HOUSE_AD_ICON_TEXTURE_WIDTH + gameName, texture.width );
+		PlayerPrefs.SetInt( HOUSE_AD_ICON_TEXTURE_HEIGHT + gameName, texture.height );
 		if( logFlag )
 			Debug.Log( "SaveIconToRecord  SaveProfile width=" +  texture.width );
 		if( logFlag )

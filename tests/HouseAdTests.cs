@@ -12,6 +12,8 @@ public class HouseAdTests
     public void KeptPicturesPopTheWindowFromStageTwoEvenOffline()
     {
         var game = new TestGame();
+        File.WriteAllBytes(Path.Combine(game.WebDir, "cdn.example/houseads/orcharddrop-icon.png"), new Texture2D(64, 64).EncodeToPNG());
+        game = new TestGame(webDir: game.WebDir);   // a first run where one icon is small
         string screen = game.Do("wait 0.5", "show");
         Assert.DoesNotContain("HouseAdWindow", screen);
         Assert.DoesNotContain("CrossPromotionDownloadButtonScript", screen);
@@ -20,6 +22,7 @@ public class HouseAdTests
 
         game = game.Restart(web: false);
         game.Do("wait 1");
+        Assert.Equal(3, HouseAdManager.GetInstance().GetHouseAdPicNumber());
         HouseAdListItem[] slots = Slots();
         Assert.Equal(2, slots.Length);
         Assert.NotEqual(slots[0].AdIndex, slots[1].AdIndex);
