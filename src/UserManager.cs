@@ -73,7 +73,7 @@ public class UserManager
 
         Debug.Log("User data parse record succeed.");
         
-        _name= System.Text.Encoding.Default.GetString( data, 0, NAME_LEN);    // name
+        _name= System.Text.Encoding.Default.GetString( data, 0, NAME_LEN).TrimEnd('\0');    // name
         _highScore = BitConverter.ToInt32(data, NAME_LEN);  // highscore
         _stage = BitConverter.ToInt32(data, 14);  // stage
         // The stage is capped at 128 on load, which matches the upper limit the Stage setter
@@ -93,9 +93,12 @@ public class UserManager
     {
         byte[] record = new byte[RECORD_LEN];
         
-        // The name is copied by character count, so it fits the 10-byte field only while its
-        // encoded bytes do not outnumber its characters.
-        BufferTool.CopyMemory(record, 0, System.Text.Encoding.Default.GetBytes( _name), 0, _name.Length);
+        // The name loses its last characters until its encoded bytes fit the 10-byte field, so
+        // no character is cut in two.
+        string name = _name;
+        while (System.Text.Encoding.Default.GetByteCount(name) > NAME_LEN)
+            name = name.Substring(0, name.Length - 1);
+        BufferTool.CopyMemory(record, 0, System.Text.Encoding.Default.GetBytes( name), 0, System.Text.Encoding.Default.GetByteCount(name));
         
         BufferTool.CopyMemory(record, NAME_LEN, BitConverter.GetBytes(_highScore), 0, 4);
         

@@ -14,6 +14,8 @@ public class ProfileTests
         Assert.Equal(1, UserManager.GetInstance().Stage);
         Assert.Equal(25, DataManager.loadRecord("UserRecord").Length);
         Assert.Empty(DataManager.loadRecord("NoSuchRecord"));
+        UserManager.GetInstance().SetUserName("Chloé");   // six bytes in five characters
+        Assert.Contains("HighScoreLabel: Chloé", game.Restart().Screen());
     }
 
     [Fact]
