@@ -965,10 +965,9 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         for (int i = 0; i<friends.Count; i++)
         {
             Dictionary<string, object> user = friends[i] as Dictionary<string, object>;
-            // Friend entries fetched here hold id, first_name and picture only, so reading "name"
-            // throws unless it was set elsewhere.
-            names.Add(user["name"].ToString());
-            Debug.Log("GetFriendsIds  name=" + user["name"].ToString());
+            // Friend entries are fetched with id, first_name and picture.
+            names.Add(user["first_name"].ToString());
+            Debug.Log("GetFriendsIds  name=" + user["first_name"].ToString());
         }
         return names;
     }
@@ -1004,7 +1003,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         {
             Dictionary<string, object> user = friends[i] as Dictionary<string, object>;
             // Every friend whose name matches gets the new id, so duplicate names all change.
-            if (user["name"].ToString().Equals(fname))
+            if (user["first_name"].ToString().Equals(fname))
             {
                 user["id"] = fid;
             }
@@ -1018,7 +1017,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
             Dictionary<string, object> user = friends[i] as Dictionary<string, object>;
             if (user["id"].ToString().Equals(id))
             {
-                return user["name"].ToString(); ;
+                return user["first_name"].ToString(); ;
             }
         }
         // Fallback text when no friend with that id is in the list.

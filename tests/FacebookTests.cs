@@ -95,6 +95,8 @@ public class FacebookTests
         List<object> friends = panel.DeserializeJSONFriendsEx(File.ReadAllText(Path.Combine(game.WebDir, "graph.facebook.com/me/friends")));
         Assert.Equal(2, panel.GetFriendsCount());
         Assert.Equal("1003", panel.GetFriendsId(1));
+        Assert.Equal(new[] { "Ada", "Milo" }, panel.GetFriendsNames());
+        Assert.Equal("Milo", panel.GetFriendNameByFacebookId("1003"));
         Assert.Throws<KeyNotFoundException>(() => panel.DeserializeJSONFriendsEx("{\"paging\":{}}"));
     }
 }
