@@ -2623,15 +2623,12 @@ public class GameEngine : MonoBehaviour
 	{
 		_gamePause = true;
 
-		if(timeMode)
-		{
-			backupPauseTime = System.DateTime.Now;
-		}
+		backupPauseTime = System.DateTime.Now;
 	}
 
 	public void GameResume()
 	{
-		if(timeMode && _gamePause)
+		if(_gamePause)
 		{
 			System.DateTime currentPauseTime = System.DateTime.Now;
 			_gameStartTime = _gameStartTime.AddMilliseconds(currentPauseTime.Subtract(backupPauseTime).TotalMilliseconds);
