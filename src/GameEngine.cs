@@ -906,7 +906,7 @@ public class GameEngine : MonoBehaviour
 						break;
 					}
 				}
-				for(int i=yCo+1;i<row;i++)
+				for(int i=yCo+1;i<colum;i++)
 				{
 					if(IsCubeOfType(xCo,i,_data[xCo,yCo]))
 					{
@@ -1271,7 +1271,7 @@ public class GameEngine : MonoBehaviour
 		GameObject cubeToBeFixed = null;
 
 		bool[] covered = new bool[row];
-		for (int i=0;i<7;i++)
+		for (int i=0;i<row;i++)
 		{
 			covered[i] = false;
 		}
@@ -1296,7 +1296,7 @@ public class GameEngine : MonoBehaviour
 		if(cubeToBeFixed!=null)
 		{
 			int nextSpot = 0;
-			for (;nextSpot<7;nextSpot++)
+			for (;nextSpot<row-1;nextSpot++)
 			{
 				if(!covered[nextSpot])
 				{
