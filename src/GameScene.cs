@@ -143,6 +143,11 @@ public class GameScene
         Sprite("Number3", nextStage.transform, "1");
         GameObject complete = Make("CompleteLevel-Panel", t, typeof(UIPanel));
         Label("Label", complete.transform, "Stage Complete!");
+        Make("Timeup-Panel", t, typeof(UIPanel)).transform.localPosition = new Vector3(-768, 0, 0);
+        GameObject newScore = Make("NewScore-Panel", t, typeof(UIPanel));
+        newScore.transform.localPosition = new Vector3(-768, 0, 0);
+        Make("Input", newScore.transform, typeof(UIInput));
+        Button("NewHighScoreOKButton", newScore.transform, typeof(NewHighScoreOKButton));
         GameView gameView = view.AddComponent<GameView>();
         gameView._gameoverPanel = gameOver.GetComponent<UIPanel>();
         gameView._nextStagePanel = nextStage.GetComponent<UIPanel>();

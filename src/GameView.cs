@@ -53,6 +53,8 @@ public class GameView : MonoBehaviour {
 
 		_gameOverPanel = (UIPanel)(((Transform)transform.Find("GameOver-Panel")).GetComponent(typeof(UIPanel)));
 		_pausePanel = (UIPanel)(((Transform)transform.Find("Pause-Panel")).GetComponent(typeof(UIPanel)));
+		_timeupPanel = (UIPanel)(((Transform)transform.Find("Timeup-Panel")).GetComponent(typeof(UIPanel)));
+		_newScorePanel = (UIPanel)(((Transform)transform.Find("NewScore-Panel")).GetComponent(typeof(UIPanel)));
 
 		// All three panels start hidden so the first ScaleTo to one is what shows them.
 		_gameoverPanel.transform.localScale = scaleToAmt;
@@ -181,8 +183,6 @@ public class GameView : MonoBehaviour {
 		timeupStart = false;
 		
 		GameEngine.GetInstance().GameDestroy();
-		// _timeupPanel is never assigned in this class, so this call needs it set from outside
-		// first.
 		iTween.MoveTo(_timeupPanel.gameObject, iTween.Hash("position", new Vector3(-768, 0, 0), "time", 2, "islocal", true,
 		                                            "onComplete", "OnTimeupFadeOutComplete",
 		                                            "onCompleteTarget", this.gameObject
