@@ -198,7 +198,7 @@ public class CharacterAction : MonoBehaviour {
 
                     _focusDot2 = (GameObject)Instantiate(focusDot);
                     _focusDot2.transform.parent = this.transform;
-                    _focusDot1.transform.localPosition = new Vector3(0, 99, -1);
+                    _focusDot2.transform.localPosition = new Vector3(0, 99, -1);
                     _focusDot2.transform.localScale = new Vector3(1, 1, 1);
                     dotScript = _focusDot2.GetComponent(typeof(CharacterFocusDot)) as CharacterFocusDot;
                     dotScript.SetDirection(CharacterFocusDot.DIRECTION_DOWN);
