@@ -97,7 +97,7 @@ public class UserProfileImageManager : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		Debug.Log("RequestProfileByURLCo  www error == " + www.error);
-		if(www.texture != null){
+		if(string.IsNullOrEmpty(www.error) && www.texture != null){
 			SaveProfile("me", www.texture);
 			FacebookLeaderboardPannel.GetInstance().NotifyFriendsProfileLoaded(fid);
 		}
@@ -117,7 +117,7 @@ public class UserProfileImageManager : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 		Debug.Log("MY_UserProfileImageManager RequestProfileByURLCo  www error == " + www.error);
-		if(www.texture != null){
+		if(string.IsNullOrEmpty(www.error) && www.texture != null){
 			SaveProfile(fid, www.texture);
 			FacebookLeaderboardPannel.GetInstance().NotifyFriendsProfileLoaded(fid);
 		}
