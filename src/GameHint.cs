@@ -57,7 +57,7 @@ public class GameHint : MonoBehaviour
 		Vector3 pos_org = GameEngine.GetInstance ().GetCubePosition (xCo, yCo);
 		this.transform.localRotation = _origRotation;
 		switch (direction) {
-		case (int)MarkPosition.RIGHT:
+		case (int)MarkPosition.BOTTOM:
 			this.transform.localPosition = new Vector3 (pos_org.x, pos_org.y - 40f, pos_org.z - 2f);
 			transform.Rotate (new Vector3 (0, 0, 1), (270f));
 			break;
@@ -65,7 +65,7 @@ public class GameHint : MonoBehaviour
 			this.transform.localPosition = new Vector3 (pos_org.x, pos_org.y + 40f, pos_org.z - 2f);
 			transform.Rotate (new Vector3 (0, 0, 1), (90f));
 			break;
-		case (int)MarkPosition.BOTTOM:
+		case (int)MarkPosition.RIGHT:
 			this.transform.localPosition = new Vector3 (pos_org.x + 40f, pos_org.y, pos_org.z - 2f);
 			break;
 		case (int)MarkPosition.LEFT:

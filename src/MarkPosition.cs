@@ -1,12 +1,11 @@
 /// <summary>
 /// The side of a jewel on which GameHint.Show puts the hint arrow, valued as GameEngine's
-/// HINT_DRECTION_* of the move: left 1, right 2 (BOTTOM: the arrow to the right, turned 0),
-/// up 3 (TOP) and down 4 (RIGHT: the arrow below, turned 270).
+/// HINT_DRECTION_* of the move: left 1, right 2, up 3 (TOP) and down 4 (BOTTOM).
 /// </summary>
 public enum MarkPosition
 {
     LEFT = 1,
-    BOTTOM = 2,
+    RIGHT = 2,
     TOP = 3,
-    RIGHT = 4
+    BOTTOM = 4
 }
