@@ -18,7 +18,8 @@ public class GameCubeBackground : MonoBehaviour {
         // column) order.
         _xCo = (int)(transform.localPosition.y / GameEngine.GetInstance().tileHeight);
         _yCo = (int)(transform.localPosition.x / GameEngine.GetInstance().tileWidth);
-        // Only wall and ice cells react; a plain background cell ignores the press.
+        // Only a cell that is no cell (code 1) ignores the press; walls, ice and cells left
+        // without a jewel react, and DestroyWallByChui turns a blank one gold.
         if (StageManager.GetInstance().BackgroundBlockWall(_xCo, _yCo) 
             && !StageManager.GetInstance().BackgroundBlockWall1(_xCo, _yCo)
             && !StageManager.GetInstance().BackgroundBlockWall2(_xCo, _yCo)
