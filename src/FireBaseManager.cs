@@ -48,8 +48,8 @@ public class FireBaseManager : MonoBehaviour {
         FirebaseAnalytics.SetUserProperty(
           FirebaseAnalytics.UserPropertySignUpMethod,
           "Google");
-        // Set the user ID.
-        FirebaseAnalytics.SetUserId("uber_user_510");
+        // Set the user ID: this device's own.
+        FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
 
         // Sessions count only after 10 seconds of activity and end after 30 minutes idle.
         FirebaseAnalytics.SetMinimumSessionDuration(new TimeSpan(0, 0, 10));

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player services: Time, Input (fed by the host's commands),
-// Random, Application, Screen, Debug, PlayerPrefs (a file under GAME_DATA_DIR) and JsonUtility.
+// Random, Application, Screen, SystemInfo (the device id, made once and kept in GAME_DATA_DIR),
+// Debug, PlayerPrefs (a file under GAME_DATA_DIR) and JsonUtility.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,6 +90,23 @@ namespace UnityEngine
     {
         public static int width => 640;
         public static int height => 960;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string file = Path.Combine(PlayerPrefs.DataFolder, "device-id");
+                if (!File.Exists(file))
+                {
+                    Directory.CreateDirectory(PlayerPrefs.DataFolder);
+                    File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+                }
+                return File.ReadAllText(file);
+            }
+        }
     }
 
     public static class Debug
