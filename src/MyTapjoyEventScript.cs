@@ -7,6 +7,7 @@ public class MyTapjoyEventScript : MonoBehaviour
 	public TJPlacement offerwallPlacement;
 
 	private int frameIndex = 0;
+	private int _spendingBalance = 0;
 
 	/// <summary>
 	/// Six seconds between balance queries, assuming 60 frames per second; the gap is counted in
@@ -260,16 +261,12 @@ public class MyTapjoyEventScript : MonoBehaviour
 
         // Zero or negative balances award nothing, so the periodic query costs nothing when the
         // user has earned no currency.
-        if (balance > 0)
+        if (balance > 0 && _spendingBalance == 0)
         {
-            // Coins are added without waiting for the spend response; a balance query answered
-            // before the spend takes effect can award the same amount again.
+            // Coins are added once Tapjoy answers that the spend took effect, so a balance query
+            // answered meanwhile, or a failed spend, awards nothing twice.
+            _spendingBalance = balance;
             Tapjoy.SpendCurrency(balance);
-            MessageWindow.GetInstance().ShowWarning("Got " + balance + " coins reward from offer wall. Have Fun.");
-
-            UserManager.GetInstance().AddCorns(balance);
-
-            Umeng.GA.Bonus(balance, Umeng.GA.BonusSource.Source10);
         }
     }
 
@@ -281,11 +278,22 @@ public class MyTapjoyEventScript : MonoBehaviour
     public void HandleSpendCurrencyResponse(string currencyName, int balance)
     {
         Debug.Log("MyAdLog  HandleSpendCurrencyResponse: currencyName: " + currencyName + ", balance: " + balance);
+        if (_spendingBalance > 0)
+        {
+            int spent = _spendingBalance;
+            _spendingBalance = 0;
+            MessageWindow.GetInstance().ShowWarning("Got " + spent + " coins reward from offer wall. Have Fun.");
+
+            UserManager.GetInstance().AddCorns(spent);
+
+            Umeng.GA.Bonus(spent, Umeng.GA.BonusSource.Source10);
+        }
     }
 
     public void HandleSpendCurrencyResponseFailure(string error)
     {
         Debug.Log("MyAdLog  HandleSpendCurrencyResponseFailure: " + error);
+        _spendingBalance = 0;
     }
 
     public void HandleEarnedCurrency(string currencyName, int amount)
