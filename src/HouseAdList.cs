@@ -169,7 +169,7 @@ public class HouseAdList : MonoBehaviour {
 		}
 
 		yield return new WaitForSeconds (HOUSE_AD_TWEEN_TIME+0.05f);
-		// The index is assigned after the fade wait, so the slot keeps its old index until then.
+		// The slot's item takes its new index after the fade wait, and holds -1 until then.
 		this.adIndex[arrayIndex] = newIndex;
 		this.adItemScript [arrayIndex].AdIndex = newIndex;
 		this.adSprites [arrayIndex].alpha = 0;
