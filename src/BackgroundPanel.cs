@@ -81,7 +81,8 @@ public class BackgroundPanel : MonoBehaviour
             float newAlpha = _sprite.alpha - gameBgAlphaStep;
             if (newAlpha < gameBgAlpha)
             {
-                newAlpha = gameBgAlpha;
+                // From below, as after the map, it rises one step a frame.
+                newAlpha = System.Math.Min(_sprite.alpha + gameBgAlphaStep, gameBgAlpha);
             }
             _sprite.color = new Color(1, 1, 1, newAlpha);
             _borderSprite.color = new Color(1, 1, 1, newAlpha);

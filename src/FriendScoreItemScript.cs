@@ -50,9 +50,9 @@ public class FriendScoreItemScript : MonoBehaviour {
 	void Update () {
 		if(_moving){
 			moveIndex ++;
-			// Trace: frames with moveIndex 1 to 13 each add 20, which is 260 units in all. On
-			// frame 14 the row is set exactly onto targetPos.
-			if(moveIndex > MOVE_FRAMES + 1){
+			// Trace: frames with moveIndex 1 to 12 each add 20, which is the 240 units of the drop.
+			// On frame 13 the row is set exactly onto targetPos.
+			if(moveIndex > MOVE_FRAMES){
 				_moving = false;
 				transform.localPosition = targetPos;
 			}else{

@@ -199,20 +199,20 @@ public class GameCube : MonoBehaviour {
                 return;
 			}
 
+			// MoveSpeed grows _speedFactor at each read, so it is read once a frame.
+			float step = MoveSpeed;
 			if (transform.localPosition.x != v.x) {
 				if (transform.localPosition.x > v.x) {
-					// MoveSpeed is read again for every comparison and move, and each read grows
-					// _speedFactor, so one frame can speed up the factor several times.
-					if (transform.localPosition.x - v.x < MoveSpeed) {
+					if (transform.localPosition.x - v.x < step) {
 						transform.localPosition = new Vector3(v.x , transform.localPosition.y, 0);
 					} else {
-						transform.localPosition = new Vector3(transform.localPosition.x - MoveSpeed, transform.localPosition.y, 0);
+						transform.localPosition = new Vector3(transform.localPosition.x - step, transform.localPosition.y, 0);
 					}
 				} else {
-					if (v.x - transform.localPosition.x < MoveSpeed) {
+					if (v.x - transform.localPosition.x < step) {
 						transform.localPosition = new Vector3(v.x, transform.localPosition.y, 0);
 					} else {
-						transform.localPosition = new Vector3(transform.localPosition.x + MoveSpeed, transform.localPosition.y, 0);
+						transform.localPosition = new Vector3(transform.localPosition.x + step, transform.localPosition.y, 0);
 					}
 				}
 
@@ -220,16 +220,16 @@ public class GameCube : MonoBehaviour {
 
 			if (transform.localPosition.y != v.y) {
 				if (transform.localPosition.y > v.y) {
-					if (transform.localPosition.y - v.y < MoveSpeed) {
+					if (transform.localPosition.y - v.y < step) {
 						transform.localPosition = new Vector3(transform.localPosition.x, v.y, 0);
 					} else {
-						transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - MoveSpeed, 0);
+						transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y - step, 0);
 					}
 				} else {
-					if (v.y - transform.localPosition.y < MoveSpeed) {
+					if (v.y - transform.localPosition.y < step) {
 						transform.localPosition = new Vector3(transform.localPosition.x, v.y, 0);
 					} else {
-						transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MoveSpeed, 0);
+						transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + step, 0);
 					}
 				}
 			}

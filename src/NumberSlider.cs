@@ -18,6 +18,9 @@ public class NumberSlider : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		if(_targetValue < 0) {
+			return;
+		}
 		// Snaps within one step, so the bar never oscillates around the target.
 		if(Mathf.Abs(_targetValue - _slider.sliderValue) <= STEP) {
 			_slider.sliderValue = _targetValue;

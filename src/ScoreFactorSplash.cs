@@ -14,6 +14,8 @@ public class ScoreFactorSplash : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(_splash == false){
+			// A stopped flicker leaves the sprite white, at the alpha its owner set.
+			if(_splashIndex > 0){ _splashIndex = 0; _sprite.color = new Color(1, 1, 1, _sprite.alpha); }
 			return;
 		}
 

@@ -50,7 +50,8 @@ public class VideoAdsStageBonusButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if( !_enabled )
+		// The bonus is taken once a game, however often the button is tapped.
+		if( !_enabled || GameEngine.GetInstance().VideoAdsBonusFlag )
 			return;
 
 		RewardAdManager.GetInstance().ShowRewardVideoForPlayOn( 60 );
