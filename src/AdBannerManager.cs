@@ -90,6 +90,7 @@ public class AdBannerManager : MonoBehaviour
 			// whole response is used. The result is not stored anywhere.
 			string countryInfo = brIndex >= 0 ? responseText.Substring (brIndex + 4) : responseText;
 		}
+		wwwData.Dispose ();
 
 		string interstitialConfigURL = "https://ads-config.example/AdsConfig/InterstitialConfig.php?game=JewelSuper&platform=Google";
 		UnityWebRequest wwwDataInterstitial = UnityWebRequest.Get (interstitialConfigURL);
@@ -126,6 +127,7 @@ public class AdBannerManager : MonoBehaviour
 				PlayerPrefs.Save ();
 			}
 		}
+		wwwDataInterstitial.Dispose ();
 	}
 
 

@@ -114,12 +114,12 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         {
             _inviteEnable = false;
 
-            // The countdown is built from separate modulo terms, so the three fields are not a
-            // single consistent subtraction. Example: 1h30m10s after the last invite gives
-            // 22:29:50, and at exactly 0s elapsed the seconds field reads 60, not 00.
-            int cH =23 - (int)(now.Subtract(_lastInviteTime).TotalHours) % 24;
-            int cM = 59 - (int)(now.Subtract(_lastInviteTime).TotalMinutes) % 60;
-            int cS = 60 - (int)(now.Subtract(_lastInviteTime).TotalSeconds) % 60;
+            // The countdown is the seconds left of the cooldown. Example: 1h30m10s after the last
+            // invite gives 22:29:50, and 1h30m0s gives 22:30:00.
+            int left = COOLDOWN_HOURS * 3600 - (int)(now.Subtract(_lastInviteTime).TotalSeconds);
+            int cH = left / 3600;
+            int cM = left / 60 % 60;
+            int cS = left % 60;
             this.inviteRewardButtonLabel.text = cH.ToString("00")+":"+cM.ToString("00")+":"+cS.ToString("00");
             _inviteLabelText = this.inviteRewardButtonLabel.text;
         }
@@ -136,9 +136,10 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
 
             // Same countdown arithmetic as the invite timer; keep the two in step if one is
             // changed.
-            int cH = 23 - (int)(now.Subtract(_lastShareTime).TotalHours) % 24;
-            int cM = 59 - (int)(now.Subtract(_lastShareTime).TotalMinutes) % 60;
-            int cS = 60 - (int)(now.Subtract(_lastShareTime).TotalSeconds) % 60;
+            int left = COOLDOWN_HOURS * 3600 - (int)(now.Subtract(_lastShareTime).TotalSeconds);
+            int cH = left / 3600;
+            int cM = left / 60 % 60;
+            int cS = left % 60;
             this.shareButtonLabel.text = cH.ToString("00") + ":" + cM.ToString("00") + ":" + cS.ToString("00");
         }
 
@@ -264,9 +265,9 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         }
         else
         {
-            // The stored string comes from DateTime.ToString() with the current culture;
-            // DateTime.Parse throws if the culture changed between save and load.
-            _lastInviteTime = DateTime.Parse(lTimeStr);
+            // The stored string comes from DateTime.ToString() with the current culture; one
+            // that no longer parses, after a change of culture, reads as long past.
+            DateTime.TryParse(lTimeStr, out _lastInviteTime);
         }
 
         lTimeStr = PlayerPrefs.GetString(LAST_SHARE_TIME_RECORD, string.Empty);
@@ -276,7 +277,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         }
         else
         {
-            _lastShareTime = DateTime.Parse(lTimeStr);
+            DateTime.TryParse(lTimeStr, out _lastShareTime);
         }
 
     }

@@ -371,6 +371,7 @@ public class HouseAdManager : MonoBehaviour
 			CheckAdPics();
 
 		}
+		wwwDataConfig.Dispose();
 
 	}
 
@@ -515,6 +516,7 @@ public class HouseAdManager : MonoBehaviour
 				Debug.Log( "GetAdPicByUrlCo ==============   OK" );
 			
 		}
+		www.Dispose();
 	}
 
 
@@ -567,6 +569,7 @@ public class HouseAdManager : MonoBehaviour
 				Debug.Log( "GetAdIconByUrlCo ==============   OK" );
 			
 		}
+		www.Dispose();
 	}
 
 

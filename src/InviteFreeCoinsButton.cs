@@ -17,11 +17,13 @@ public class InviteFreeCoinsButton : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        bool wasEnabled = _enabled;
         _enabled = FacebookLeaderboardPannel.GetInstance().InviteEnabel;
         if (_enabled) {
+            if (!wasEnabled) _sprite.color = new Color(1, 1, 1, 1);
             buttonLabel.text = FacebookLeaderboardPannel.GetInstance().InviteLabelText;            
-            // The enabled label is drawn at scale 20. The disabled label is drawn at 18, with the
-            // sprite greyed to 70%.
+            // The enabled label is drawn at scale 20, the sprite white again once enabled. The
+            // disabled label is drawn at 18, with the sprite greyed to 70%.
             buttonLabel.transform.localScale = new Vector3(20, 20, 1);
         } else {
             _sprite.color = new Color(0.7f, 0.7f, 0.7f, 1);
