@@ -98,7 +98,8 @@ public class UserManager
         string name = _name;
         while (System.Text.Encoding.Default.GetByteCount(name) > NAME_LEN)
             name = name.Substring(0, name.Length - 1);
-        BufferTool.CopyMemory(record, 0, System.Text.Encoding.Default.GetBytes( name), 0, System.Text.Encoding.Default.GetByteCount(name));
+        byte[] nameBytes = System.Text.Encoding.Default.GetBytes( name);
+        BufferTool.CopyMemory(record, 0, nameBytes, 0, nameBytes.Length);
         
         BufferTool.CopyMemory(record, NAME_LEN, BitConverter.GetBytes(_highScore), 0, 4);
         
