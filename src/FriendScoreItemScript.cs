@@ -9,7 +9,7 @@ using UnityEngine;
 public class FriendScoreItemScript : MonoBehaviour {
 	private string _fId = string.Empty;
 	private Vector3 targetPos;
-	private const int FLY_Y_OFFSET = (int)240; 
+	private const int FLY_Y_OFFSET = 240; 
 
 	private UISprite _inviteButton;
 	private UITexture _friendIconTexture;

@@ -38,14 +38,14 @@ public class GameClock : MonoBehaviour {
     {
         // Fill grows from 0 to 1 as elapsed milliseconds approach totalTime seconds.
         _fillSprite.fillAmount = (float)(mSecs / (totalTime * 1000));
-        _timeLabel.text = ((int)totalTime - (int)(System.Math.Floor( mSecs/1000))).ToString();
+        _timeLabel.text = (totalTime - (int)(System.Math.Floor( mSecs/1000))).ToString();
 
 
         // Remaining whole seconds, e.g. 61500 ms of 90 s: 90 - 61 = 29, shown as "0 : 29".
-        int sec = (int)((float)totalTime - (int)(System.Math.Floor(mSecs / 1000)));
+        int sec = totalTime - (int)(System.Math.Floor(mSecs / 1000));
 
         
-        _timeLabel.text = ((int)sec / 60).ToString() + " : " + (sec % 60).ToString("00");
+        _timeLabel.text = (sec / 60).ToString() + " : " + (sec % 60).ToString("00");
 
         // In the last 30 seconds, ticks once per new second on even seconds, never at 0;
         // _lastSecond starts at 60 so the first qualifying second counts.
@@ -65,13 +65,13 @@ public class GameClock : MonoBehaviour {
     public void UpdateTimeEx(double mSecs, int totalTime)
     {
         _fillSprite.fillAmount = (float)(mSecs / (totalTime * 1000));
-        _timeLabel.text = ((int)totalTime - (int)(System.Math.Floor(mSecs / 1000))).ToString();
+        _timeLabel.text = (totalTime - (int)(System.Math.Floor(mSecs / 1000))).ToString();
 
 
-        int sec = (int)((float)totalTime - (int)(System.Math.Floor(mSecs / 1000)));
+        int sec = totalTime - (int)(System.Math.Floor(mSecs / 1000));
 
 
-        _timeLabel.text = ((int)sec / 60).ToString() + " : " + (sec % 60).ToString("00");
+        _timeLabel.text = (sec / 60).ToString() + " : " + (sec % 60).ToString("00");
 
         _fillSprite.MarkAsChanged();
 

@@ -421,7 +421,7 @@ public class GameCube : MonoBehaviour {
         }
         else
         {
-            int dir = CheckDirection(_touchStartPosition, (Vector3)Input.GetTouch(0).position);
+            int dir = CheckDirection(_touchStartPosition, Input.GetTouch(0).position);
             // A piece already counting down to destruction cannot be swiped, but the press state
             // is still cleared.
             if (!_pendingDestroy)

@@ -51,10 +51,10 @@ public class GameView : MonoBehaviour {
 		_instance = this;
 		_pause = false;
 
-		_gameOverPanel = (UIPanel)(((Transform)transform.Find("GameOver-Panel")).GetComponent(typeof(UIPanel)));
-		_pausePanel = (UIPanel)(((Transform)transform.Find("Pause-Panel")).GetComponent(typeof(UIPanel)));
-		_timeupPanel = (UIPanel)(((Transform)transform.Find("Timeup-Panel")).GetComponent(typeof(UIPanel)));
-		_newScorePanel = (UIPanel)(((Transform)transform.Find("NewScore-Panel")).GetComponent(typeof(UIPanel)));
+		_gameOverPanel = (UIPanel)transform.Find("GameOver-Panel").GetComponent(typeof(UIPanel));
+		_pausePanel = (UIPanel)transform.Find("Pause-Panel").GetComponent(typeof(UIPanel));
+		_timeupPanel = (UIPanel)transform.Find("Timeup-Panel").GetComponent(typeof(UIPanel));
+		_newScorePanel = (UIPanel)transform.Find("NewScore-Panel").GetComponent(typeof(UIPanel));
 
 		// All three panels start hidden so the first ScaleTo to one is what shows them.
 		_gameoverPanel.transform.localScale = scaleToAmt;

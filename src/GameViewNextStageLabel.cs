@@ -9,8 +9,8 @@ public class GameViewNextStageLabel : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		_label = (UILabel)(((Transform)transform).GetComponent(typeof(UILabel)));
-		_stageCompleteLabel = (UILabel)(((Transform)transform.parent.Find("LevelComplete-Label")).GetComponent(typeof(UILabel)));
+		_label = (UILabel)transform.GetComponent(typeof(UILabel));
+		_stageCompleteLabel = (UILabel)transform.parent.Find("LevelComplete-Label").GetComponent(typeof(UILabel));
 
 	}
 	

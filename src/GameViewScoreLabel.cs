@@ -13,6 +13,6 @@ public class GameViewScoreLabel : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		_label.text = string.Empty + GameView.GetInstance().Score.ToString();
+		_label.text = GameView.GetInstance().Score.ToString();
 	}
 }

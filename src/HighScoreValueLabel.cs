@@ -8,7 +8,7 @@ public class HighScoreValueLabel : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		_label = (UILabel)(((Transform)transform).GetComponent(typeof(UILabel)));
+		_label = (UILabel)transform.GetComponent(typeof(UILabel));
 	}
 	
 	// Update is called once per frame

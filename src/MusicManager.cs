@@ -392,7 +392,7 @@ public static class SoundTool{
 				sourceBGM.clip = clip;
 				// Converts the 0 to 100 scale to the AudioSource range of 0 to 1, so 100 becomes
 				// 1.0.
-				sourceBGM.volume = (float)volume/100;
+				sourceBGM.volume = volume/100;
 				Debug.Log("PlaySoundBGM  sourceBGM.volume=" + sourceBGM.volume);
 				sourceBGM.Play();
 			
@@ -440,7 +440,7 @@ public static class SoundTool{
 				sourceSE3.loop = false;
 				
 				sourceSE3.clip = clip;
-				sourceSE3.volume = (float)volume/100;
+				sourceSE3.volume = volume/100;
 
 				sourceSE3.Play();
 
@@ -486,7 +486,7 @@ public static class SoundTool{
 				sourceSE2.loop = false;
 				
 				sourceSE2.clip = clip;
-				sourceSE2.volume = (float)volume/100;
+				sourceSE2.volume = volume/100;
 				
 				sourceSE2.Play();
 				
@@ -533,7 +533,7 @@ public static class SoundTool{
 				sourceSE.loop = false;
 				
 				sourceSE.clip = clip;
-				sourceSE.volume = (float)volume/100;
+				sourceSE.volume = volume/100;
 
 				sourceSE.Play();
 

@@ -52,7 +52,7 @@ public class MyUIRoot : MonoBehaviour
 
 		// One pixel in world units when the UI spans 2 units vertically; this uses manualHeight
 		// before SetAutoScreenParams resets it.
-		pixelDist = 2.0f/(float)_uiRoot.manualHeight;
+		pixelDist = 2.0f/_uiRoot.manualHeight;
 
 		// Requires scene objects named GameEngine and Anchor; Find returns null if they are
 		// missing, and the call would then fail.
@@ -80,8 +80,8 @@ public class MyUIRoot : MonoBehaviour
 	private void SetAutoScreenParams()
 	{
 		_uiRoot.manualHeight = Screen.height;
-		float sizeX = 640.0f/(float)Screen.width;
-		float sizeY = 960.0f/(float)Screen.height;
+		float sizeX = 640.0f/Screen.width;
+		float sizeY = 960.0f/Screen.height;
 
 		if(sizeX>sizeY)
 		{

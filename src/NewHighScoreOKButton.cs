@@ -14,7 +14,7 @@ public class NewHighScoreOKButton : MonoBehaviour {
 	}
 
 	void OnClick(){
-		UIInput input = ((UIInput)(((Transform)transform.parent.Find("Input")).GetComponent(typeof(UIInput))));
+		UIInput input = (UIInput)transform.parent.Find("Input").GetComponent(typeof(UIInput));
 
 		// A blank name is stored as HIGH SCORE so the table never shows an empty name.
 		if(input.text.Equals(string.Empty) == true){

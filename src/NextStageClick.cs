@@ -23,9 +23,9 @@ public class NextStageClick : MonoBehaviour {
 	}
 	
 	public void SetStage(int stage){
-		UISprite sprite1 = ((UISprite)(((Transform)transform.Find("Number1")).GetComponent(typeof(UISprite))));
-		UISprite sprite2 = ((UISprite)(((Transform)transform.Find("Number2")).GetComponent(typeof(UISprite))));
-		UISprite sprite3 = ((UISprite)(((Transform)transform.Find("Number3")).GetComponent(typeof(UISprite))));
+		UISprite sprite1 = (UISprite)transform.Find("Number1").GetComponent(typeof(UISprite));
+		UISprite sprite2 = (UISprite)transform.Find("Number2").GetComponent(typeof(UISprite));
+		UISprite sprite3 = (UISprite)transform.Find("Number3").GetComponent(typeof(UISprite));
 
 		// Stages group by eight: stage 9 gives 2 and 1, stage 16 gives 2 and 8.
 		int n1 = (stage -1)/ 8 + 1;

@@ -13,7 +13,7 @@ public class NumberSlider : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_slider = (UISlider)GetComponent(typeof(UISlider));
-		_foreground = (UISlicedSprite)(((Transform)transform.Find("Foreground")).GetComponent(typeof(UISlicedSprite)));
+		_foreground = (UISlicedSprite)transform.Find("Foreground").GetComponent(typeof(UISlicedSprite));
 	}
 	
 	// Update is called once per frame

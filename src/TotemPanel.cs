@@ -23,11 +23,11 @@ public class TotemPanel : MonoBehaviour {
 	void Start () {
 		_instance = this;
 		
-		_totemSprite = (UISprite)((Transform)transform.Find("Sprite (TotemGreen)")).GetComponent(typeof(UISprite));
-		_totemEye1 = (ParticleEmitter)(((Transform)transform.Find("TotemEyeFireLeft")).GetComponent(typeof(ParticleEmitter)));		
-		_totemEye2 = (ParticleEmitter)(((Transform)transform.Find("TotemEyeFireRight")).GetComponent(typeof(ParticleEmitter)));		
+		_totemSprite = (UISprite)transform.Find("Sprite (TotemGreen)").GetComponent(typeof(UISprite));
+		_totemEye1 = (ParticleEmitter)transform.Find("TotemEyeFireLeft").GetComponent(typeof(ParticleEmitter));		
+		_totemEye2 = (ParticleEmitter)transform.Find("TotemEyeFireRight").GetComponent(typeof(ParticleEmitter));		
 		
-		_scoreFactorSprite = (UISprite)(((Transform)transform.Find("Sprite (x2)")).GetComponent(typeof(UISprite)));
+		_scoreFactorSprite = (UISprite)transform.Find("Sprite (x2)").GetComponent(typeof(UISprite));
 
 		scoreFactor = 0;
 		_scoreFactorSprite.alpha = 0;
