@@ -8,6 +8,6 @@ public class AboutBackButton : MonoBehaviour
     /// </summary>
     void OnClick()
     {
-        UIManager.GetInstance().ShowView(1);
+        UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
     }
 }

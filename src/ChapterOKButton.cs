@@ -19,8 +19,7 @@ public class ChapterOKButton : MonoBehaviour {
 		if(UserManager.GetInstance().Stage >= MapPanel.MAX_STAGE)//final stage
 		{
 			UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
-			// The 9 is a message-window function code handled by MessageWindow.
-			MessageWindow.GetInstance().ShowMessage("Congratulations!","Wow! You cleared all the levels! Download our \"Super Jewels Quest \" free now?",9);
+			MessageWindow.GetInstance().ShowMessage("Congratulations!","Wow! You cleared all the levels! Download our \"Super Jewels Quest \" free now?",MessageWindow.MESSAGE_WINDOW_SJQ2);
 		}
 		else
 		{

@@ -49,10 +49,10 @@ public class ChuiButton : MonoBehaviour {
             // Only checks the balance; no coins are deducted here.
             if (UserManager.GetInstance().Corns < UserManager.GetInstance().CHUI_COST_CORNS)
             {
-                MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+                MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
                 return;
             }
-            MusicManager.GetInstance().PlaySE(19, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_USE_CORNS, 100, 2);
             GameEngine.GetInstance().ChuiMode = true;
         }
     }

@@ -61,7 +61,7 @@ public class CubeBuletScript : MonoBehaviour {
             ScoreBulet sb = this.GetComponent(typeof(ScoreBulet)) as ScoreBulet;
             UserManager.GetInstance().AddCorns(sb.GetScore());
 
-            MusicManager.GetInstance().PlaySE( 18, FLY_FRAMES, 2);
+            MusicManager.GetInstance().PlaySE( MusicManager.SE_CLIP_CORNS, 100, 2);
 
             Destroy(gameObject);
         }

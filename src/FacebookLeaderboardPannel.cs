@@ -42,7 +42,6 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     private const string FACEBOOK_FRIENDS_SCORES_RECORD = "FacebookFriendsScoresRecord";
 
     private const int COOLDOWN_HOURS = 24;
-    private const int MESSAGE_BUTTON_LOGIN_FACEBOOK = 11;
 
     public const string GAME_NAME_ON_FACEBOOK = "Super Jewels";
     public const string GAME_NAME_ID = "YOUR_FACEBOOK_APP_ID";
@@ -286,7 +285,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     {
         if(!FB.IsLoggedIn)
         {
-            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MESSAGE_BUTTON_LOGIN_FACEBOOK);
+            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MessageWindow.MESSAGE_WINDOW_FACEBOOK_LOGIN);
             return;
         }
 
@@ -554,7 +553,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     {
         if (!FB.IsLoggedIn)
         {
-            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MESSAGE_BUTTON_LOGIN_FACEBOOK);
+            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MessageWindow.MESSAGE_WINDOW_FACEBOOK_LOGIN);
             return;
         }
 
@@ -570,7 +569,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     {
         if (!FB.IsLoggedIn)
         {
-            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MESSAGE_BUTTON_LOGIN_FACEBOOK);
+            MessageWindow.GetInstance().ShowMessage("Login?", "Login you facebook first, continue?", MessageWindow.MESSAGE_WINDOW_FACEBOOK_LOGIN);
             return;
         }
 

@@ -53,7 +53,7 @@ public class GameClock : MonoBehaviour {
             _lastSecond = sec;
             if (sec % 2 == 0 && sec != 0)
             {
-                MusicManager.GetInstance().PlaySE(17, 100, 2);
+                MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_WARNING, 100, 2);
             }
         }
 

@@ -123,7 +123,7 @@ public class GameCube : MonoBehaviour {
 			// passed the target means the trigger frame never comes and the shake never ends.
 			if (_pendingDestroyFrameCount == PENDING_DESTROY_FRAME_COUNT + _delayFrames) {
 				c = InvokeDestroyEffect (false);
-                MusicManager.GetInstance().PlaySE(20, 100, 3);
+                MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_SAND, 100, 3);
             }
 			// A chained piece only loses one lock: it snaps back to its saved position and stays
 			// alive instead of being cleared.
@@ -194,7 +194,7 @@ public class GameCube : MonoBehaviour {
                 if (!_falled)
                 {
                     _falled = true;
-                    MusicManager.GetInstance().PlaySE(2, 100, 3);
+                    MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_FALL_GROUND, 100, 3);
                 }
                 return;
 			}
@@ -482,21 +482,21 @@ public class GameCube : MonoBehaviour {
             DisableChain();
             StageManager.GetInstance().SetBackgroundBlank(_xCo, _yCo);
             GameEngine.GetInstance().NotifyCubeNChained(_xCo, _yCo, _type, gameObject);
-            MusicManager.GetInstance().PlaySE(16, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_CHAIN_OUT, 100, 2);
         }
         else if (StageManager.GetInstance().BackgroundBlockDChain(_xCo, _yCo))
         {
             Debug.Log("DestroyByChui   d chain");
             EnableChain1();
             StageManager.GetInstance().SetBackgroundChain1(_xCo, _yCo);
-            MusicManager.GetInstance().PlaySE(16, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_CHAIN_OUT, 100, 2);
         }
         else if (StageManager.GetInstance().BackgroundBlockTChain(_xCo, _yCo))
         {
             Debug.Log("DestroyByChui   T chain");
             EnableChain2();
             StageManager.GetInstance().SetBackgroundChain2(_xCo, _yCo);
-            MusicManager.GetInstance().PlaySE(21, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
             GameObject go1 = (GameObject)Instantiate(DestroyRockPrefab);
             go1.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
         }
@@ -535,7 +535,7 @@ public class GameCube : MonoBehaviour {
             // Type 0 removes the background sprite before GameEngine is told and the object is
             // destroyed.
             SetCubeType(0);
-            MusicManager.GetInstance().PlaySE(3, 100, 1);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_DESTROY, 100, 1);
             GameEngine.GetInstance().NotifyCubeDestroyed(_xCo, _yCo, gameObject, _xCo, _yCo, true);
             Destroy(gameObject);
         }
@@ -552,7 +552,7 @@ public class GameCube : MonoBehaviour {
 		if (destroying) {
 			go = (GameObject)Instantiate(DestroyingEffectPrefab);
 			go.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
-            MusicManager.GetInstance().PlaySE(1, 10, 1);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_DESTROYING, 10, 1);
             return false;
 		}
 
@@ -563,7 +563,7 @@ public class GameCube : MonoBehaviour {
             DisableChain();
             StageManager.GetInstance().SetBackgroundBlank(_xCo, _yCo);
             GameEngine.GetInstance().NotifyCubeNChained(_xCo, _yCo, _type, gameObject);
-            MusicManager.GetInstance().PlaySE(16, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_CHAIN_OUT, 100, 2);
             return true;
         }
         else if (StageManager.GetInstance().BackgroundBlockDChain(_xCo, _yCo))
@@ -571,7 +571,7 @@ public class GameCube : MonoBehaviour {
             Debug.Log("InvokeDestroyEffect   d chain");
             EnableChain1();
             StageManager.GetInstance().SetBackgroundChain1(_xCo, _yCo);
-            MusicManager.GetInstance().PlaySE(16, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_CHAIN_OUT, 100, 2);
             return true;
         }
         else if (StageManager.GetInstance().BackgroundBlockTChain(_xCo, _yCo))
@@ -579,7 +579,7 @@ public class GameCube : MonoBehaviour {
             Debug.Log("DestroyByChui   T chain");
             EnableChain2();
             StageManager.GetInstance().SetBackgroundChain2(_xCo, _yCo);
-            MusicManager.GetInstance().PlaySE(21, 100, 2);
+            MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
             GameObject go1 = (GameObject)Instantiate(DestroyRockPrefab);
             go1.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
             return true;

@@ -60,7 +60,7 @@ public class GameCubeBackground : MonoBehaviour {
     {
         UserManager.GetInstance().UseCorns(UserManager.GetInstance().CHUI_COST_CORNS);
         Umeng.GA.Use("pChui", 1, 300);
-        MusicManager.GetInstance().PlaySE(3, 100, 1);
+        MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_DESTROY, 100, 1);
         GameEngine.GetInstance().DestroyWallByChui(_xCo, _yCo);
         
     }

@@ -196,17 +196,17 @@ public class GameEngine : MonoBehaviour
 
 			switch(UIManager.GetInstance().CurrentView())
 			{
-			case 2:
+			case UI_VIEW_TYPE.VIEW_LEVEL:
 			           GameView.GetInstance().GamePause();
 						break;
-			case 3:
-			case 4:		
-			case 5:
-			case 7:
-						UIManager.GetInstance().ShowView(1);
+			case UI_VIEW_TYPE.VIEW_ABOUT:
+			case UI_VIEW_TYPE.VIEW_CHART:		
+			case UI_VIEW_TYPE.VIEW_SHOP:
+			case UI_VIEW_TYPE.VIEW_CHAPTER_COMPLETE:
+						UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
 						break;
-			case 1:
-					MessageWindow.GetInstance().ShowMessage("Quit?", "Quit game?", 10);
+			case UI_VIEW_TYPE.VIEW_MAIN:
+					MessageWindow.GetInstance().ShowMessage("Quit?", "Quit game?", MessageWindow.MESSAGE_WINDOW_QUIT_GAME);
 						break;
 			default:
 				break;
@@ -302,7 +302,7 @@ public class GameEngine : MonoBehaviour
 				{
 					if(_timeBonusValue%10==0)
 					{
-						MusicManager.GetInstance().PlaySE(18, 100, 2);
+						MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_CORNS, 100, 2);
 					}
 
 					UserManager.GetInstance().AddCorns(1);
@@ -457,7 +457,7 @@ public class GameEngine : MonoBehaviour
 						   &&(UserManager.GetInstance().Stage>5)
 						   &&(UserManager.GetInstance().NotifiedForReview==false))
 						{
-							MessageWindow.GetInstance().ShowMessage(string.Empty, "Would you please write a 5-star review and get 5000 coins?\nThank you!", 6);
+							MessageWindow.GetInstance().ShowMessage(string.Empty, "Would you please write a 5-star review and get 5000 coins?\nThank you!", MessageWindow.MESSAGE_WINDOW_CUSTOMER_REVIEW);
 						}
 					}
 				}
@@ -703,19 +703,19 @@ public class GameEngine : MonoBehaviour
 		switch(magicFactor)
 		{
 		case 2:
-			MusicManager.GetInstance().PlaySE(8, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_2, 100, 3);
 			break;
 		case 3:
-			MusicManager.GetInstance().PlaySE(9, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_3, 100, 3);
 			break;
 		case 4:
-			MusicManager.GetInstance().PlaySE(10, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_4, 100, 3);
 			break;
 		case 5:
-			MusicManager.GetInstance().PlaySE(11, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_5, 100, 3);
 			break;
 		case 6:
-			MusicManager.GetInstance().PlaySE(12, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_6, 100, 3);
 			break;
 		case 7:
 		case 8:
@@ -731,7 +731,7 @@ public class GameEngine : MonoBehaviour
 		case 18:
 		case 19:
 		case 20:
-			MusicManager.GetInstance().PlaySE(13, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_COMBO_7, 100, 3);
 			break;
 			
 		default:
@@ -951,7 +951,7 @@ public class GameEngine : MonoBehaviour
 		}
 		_gameStartTime = _gameStartTime.AddSeconds(second);
 
-		MusicManager.GetInstance().PlaySE(7, 100, 3);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_MAGIC_CLOCK, 100, 3);
 	}
 
 	private bool CheckCanMove(int xCo,int yCo)
@@ -1817,18 +1817,18 @@ public class GameEngine : MonoBehaviour
 
 		switch(direction)
 		{
-		case 0:
+		case GameCube.TOUCH_DIRECTION_NONE:
 			return;
-		case 3:
+		case GameCube.TOUCH_DIRECTION_LEFT:
 			ty = _pressedCubeY-1;
 			break;
-		case 4:
+		case GameCube.TOUCH_DIRECTION_RIGHT:
 			ty = _pressedCubeY+1;
 			break;
-		case 2:
+		case GameCube.TOUCH_DIRECTION_DOWN:
 			tx = _pressedCubeX-1;
 			break;
-		case 1:
+		case GameCube.TOUCH_DIRECTION_UP:
 			tx = _pressedCubeX+1;
 			break;
 		}	
@@ -1856,7 +1856,7 @@ public class GameEngine : MonoBehaviour
 				_data[xCo,yCo] = GAME_CUBE_NONE;
 				_cubeData[xCo,yCo] = null;
 
-			if(direction!=1)
+			if(direction!=GameCube.TOUCH_DIRECTION_UP)
 			{
 				if(_data[xCo,yCo]==GAME_CUBE_DESTROYING)
 				{
@@ -2045,7 +2045,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();		
 			//sound effects
-			MusicManager.GetInstance().PlaySE(2, 100, 3);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_FALL_GROUND, 100, 3);
 		}
 		else if(StageManager.GetInstance().BackgroundBlockIce5(xCo,yCo))
 		{
@@ -2055,7 +2055,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2068,7 +2068,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();		
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2082,7 +2082,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();		
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2095,7 +2095,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2108,7 +2108,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();		
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2122,7 +2122,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(21, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyWallEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2135,7 +2135,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();		
 			//sound effects
-			MusicManager.GetInstance().PlaySE(21, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
 
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyWallEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2164,7 +2164,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2177,7 +2177,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2190,7 +2190,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2203,7 +2203,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2216,7 +2216,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();			
 			//sound effects
-			MusicManager.GetInstance().PlaySE(23, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ICE, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyIceEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2230,7 +2230,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();	
 			//sound effects
-			MusicManager.GetInstance().PlaySE(21, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyWallEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);
@@ -2243,7 +2243,7 @@ public class GameEngine : MonoBehaviour
 			cubeBackgroundSp.alpha = 1.0f;
 			cubeBackgroundSp.MarkAsChanged();
 			//sound effects
-			MusicManager.GetInstance().PlaySE(21, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_ROCK, 100, 2);
 			
 			GameObject fireEffectObj = (GameObject)Object.Instantiate(DestroyWallEffectPrefab);
 			fireEffectObj.transform.position = new Vector3(cubeBackgroundSp.transform.position.x,cubeBackgroundSp.transform.position.y,cubeBackgroundSp.transform.position.z-0.1f);

@@ -15,7 +15,7 @@ public class GameOverBackButton : MonoBehaviour {
             return;
         }
         GameView.GetInstance().BackMainMenu();
-        MusicManager.GetInstance().PlayBGM(3, 100);
+        MusicManager.GetInstance().PlayBGM(MusicManager.BGM_CLIP_MAINMENU, 100);
     }
 
 	// Update is called once per frame

@@ -111,7 +111,7 @@ public class GameView : MonoBehaviour {
 		// The engine is torn down before switching views so the level stops running under the
 		// menu.
 		GameEngine.GetInstance().GameDestroy();
-		UIManager.GetInstance().ShowView(1);
+		UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
 		
 		AdBannerManager.GetInstance().ShowInterstitialAD();	
 		Umeng.GA.FailLevel("Level " + UserManager.GetInstance().Stage);
@@ -147,7 +147,7 @@ public class GameView : MonoBehaviour {
 	}
 
 	public void NotifyGameClearFinishExt(){
-		UIManager.GetInstance().ShowView(2);
+		UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_LEVEL);
 		
 		(_nextStagePanel.GetComponent(typeof(NextStageClick)) as NextStageClick).SetStage(_stage+1);
 
@@ -163,13 +163,13 @@ public class GameView : MonoBehaviour {
 		Debug.Log("NotifyGameClearFinish   stage="+UserManager.GetInstance().Stage);
 		// Every stage whose remainder by CityNumPerStage is one, and stage 128, go to view 7 and
 		// skip the finish-level event and interstitial.
-		if(  (UserManager.GetInstance().Stage % MapPanel.GetInstance().CityNumPerStage == 1) ||  (UserManager.GetInstance().Stage == 128) ){
+		if(  (UserManager.GetInstance().Stage % MapPanel.GetInstance().CityNumPerStage == 1) ||  (UserManager.GetInstance().Stage == MapPanel.MAX_STAGE) ){
 			GameEngine.GetInstance().GameDestroy();
-			UIManager.GetInstance().ShowView(7);
+			UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_CHAPTER_COMPLETE);
 		}else{
 			GameEngine.GetInstance().GameDestroy();
 			Umeng.GA.FinishLevel("Level " + UserManager.GetInstance().Stage);
-			UIManager.GetInstance().ShowView(6);
+			UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAP);
 			AdBannerManager.GetInstance().ShowInterstitialAD();
 		}
 	}
@@ -237,7 +237,7 @@ public class GameView : MonoBehaviour {
 	}
 
 	public void NextStage() {
-		MusicManager.GetInstance().PlaySE(15, 100, 2);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_STAGE_COMPLETE, 100, 2);
 
 		// Shrinks to 0.2 while moving toward the corner, reading as the panel flying to the stage
 		// label.
@@ -292,7 +292,7 @@ public class GameView : MonoBehaviour {
 		// Engine is destroyed before view 2 is shown so the restarted level starts fresh.
 		GameEngine.GetInstance().GameDestroy();
 
-		UIManager.GetInstance().ShowView(2);
+		UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_LEVEL);
 	}
 
 	public void NewGame(){		
@@ -373,14 +373,14 @@ public class GameView : MonoBehaviour {
 		iTween.MoveTo(_pausePanel.gameObject, iTween.Hash("position", new Vector3(-768, 0, 0), "time", 2, "islocal", true				                                        
 			));
 		_pause = false;		
-		UIManager.GetInstance().ShowView(1);
+		UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
 	}
 
 	public void BackMainMenu() {
 		// Slides right, the opposite side from other exits at minus 768.
 		iTween.MoveTo(_gameOverPanel.gameObject, iTween.Hash("position", new Vector3(768, 0, 0), "time", 2, "islocal", true				                                     
 			));
-		UIManager.GetInstance().ShowView(1);
+		UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAIN);
 	}
 
 	//--------------------------------------

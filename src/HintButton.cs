@@ -18,11 +18,11 @@ public class HintButton : MonoBehaviour {
 
 		// Costs exactly the remaining coins are allowed; fewer shows the shop message.
 		if(UserManager.GetInstance().Corns < UserManager.GetInstance().HINT_COST_CORNS){
-			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
 			return ;
 		}
 
-		MusicManager.GetInstance().PlaySE(14, 100, 3);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_MGIC_ORIG, 100, 3);
 
 		GameEngine.GetInstance().Hint();
 

@@ -243,12 +243,12 @@ public class MapPanel : MonoBehaviour
 			if(currentMapIndex == 1)
 			{
 				panel1.transform.localPosition = new Vector3(panel1.transform.localPosition.x,-targetY,panel1.transform.localPosition.z);
-				panel1.clipRange = new Vector4(panel1.clipRange.x,targetY+120,panel1.clipRange.z,panel1.clipRange.w);
+				panel1.clipRange = new Vector4(panel1.clipRange.x,targetY+MAP_CLIP_OFFSET_Y,panel1.clipRange.z,panel1.clipRange.w);
 			}
 			else
 			{
 				panel1.transform.localPosition = new Vector3(panel1.transform.localPosition.x,-targetY,panel1.transform.localPosition.z);
-				panel1.clipRange = new Vector4(panel1.clipRange.x,targetY+120,panel1.clipRange.z,panel1.clipRange.w);
+				panel1.clipRange = new Vector4(panel1.clipRange.x,targetY+MAP_CLIP_OFFSET_Y,panel1.clipRange.z,panel1.clipRange.w);
 			}
 		}
 		else if(mI==2)
@@ -256,12 +256,12 @@ public class MapPanel : MonoBehaviour
 			if(currentMapIndex == 1)
 			{
 				panel2.transform.localPosition = new Vector3(panel2.transform.localPosition.x,-targetY,panel2.transform.localPosition.z);
-				panel2.clipRange = new Vector4(panel2.clipRange.x,targetY+120,panel2.clipRange.z,panel2.clipRange.w);
+				panel2.clipRange = new Vector4(panel2.clipRange.x,targetY+MAP_CLIP_OFFSET_Y,panel2.clipRange.z,panel2.clipRange.w);
 			}
 			else
 			{
 				panel2.transform.localPosition = new Vector3(panel2.transform.localPosition.x,-targetY,panel2.transform.localPosition.z);
-				panel2.clipRange = new Vector4(panel2.clipRange.x,targetY+120,panel2.clipRange.z,panel2.clipRange.w);
+				panel2.clipRange = new Vector4(panel2.clipRange.x,targetY+MAP_CLIP_OFFSET_Y,panel2.clipRange.z,panel2.clipRange.w);
 
 			}
 		}

@@ -18,15 +18,15 @@ public class MessageOKButton : MonoBehaviour
 
             if (UserManager.GetInstance().Stage % 8 == 1)
             {
-                UIManager.GetInstance().ShowView(6);
+                UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_MAP);
             }
             else { 
-            UIManager.GetInstance().ShowView(2);
+            UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_LEVEL);
             }
         }
         else if (MessageWindow.GetInstance().Type == MessageWindow.MESSAGE_WINDOW_BUY_CORNS_CONFIRM)
         {
-            UIManager.GetInstance().ShowView(5);
+            UIManager.GetInstance().ShowView(UI_VIEW_TYPE.VIEW_SHOP);
         } else if (MessageWindow.GetInstance().Type == MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME)
         {
             MessageWindow.GetInstance().PurchaseGoldCorns();

@@ -13,7 +13,7 @@ public class PauseBackButton1 : MonoBehaviour {
 		// Engine is destroyed before the menu view so play stops first.
 		GameEngine.GetInstance().GameDestroy();
 		GameView.GetInstance().BackMainMenuEx();
-		MusicManager.GetInstance().PlayBGM(3, 100);
+		MusicManager.GetInstance().PlayBGM(MusicManager.BGM_CLIP_MAINMENU, 100);
 		
 		AdBannerManager.GetInstance().ShowInterstitialAD();	}
 }

@@ -18,7 +18,7 @@ public class PauseNewGameButton : MonoBehaviour {
 		}
 		
 		if(UserManager.GetInstance().Corns < UserManager.GetInstance().CONTINUE_COST_CORNS){
-			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
 			
 			return ;
 		}
@@ -26,7 +26,7 @@ public class PauseNewGameButton : MonoBehaviour {
 		// Coins are taken only after the restart, and only when enough were held.
 		GameView.GetInstance().RestartLevel();
 
-		MusicManager.GetInstance().PlaySE(19, 100, 2);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_USE_CORNS, 100, 2);
 		UserManager.GetInstance().UseCorns(UserManager.GetInstance().CONTINUE_COST_CORNS);
 		
 		Umeng.GA.Use("pContinue", 1, 500);

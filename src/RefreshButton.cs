@@ -17,11 +17,11 @@ public class RefreshButton : MonoBehaviour {
 		}
 
 		if(UserManager.GetInstance().Corns < UserManager.GetInstance().REFRESH_COST_CORNS){
-			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
 			return ;
 		}
 		
-		MusicManager.GetInstance().PlaySE(4, 100, 3);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_MAGIC_LIGHT, 100, 3);
 		GameEngine.GetInstance().GameReinit();
 
 		UserManager.GetInstance().UseCorns(UserManager.GetInstance().REFRESH_COST_CORNS);

@@ -165,7 +165,7 @@ public class RewardAdManager : MonoBehaviour
 		// Play-on resumes the game and always adds 60 time units, whatever number was stored.
 		case REWARD_PURPOSE_PLAYON:
 			//add time
-			MusicManager.GetInstance().PlaySE( 19, 100, 2 );
+			MusicManager.GetInstance().PlaySE( MusicManager.SE_CLIP_USE_CORNS, 100, 2 );
 			GameEngine.GetInstance().GameResume();
 			GameEngine.GetInstance().AddTime( 60 );
 			break;

@@ -65,7 +65,7 @@ public class StageCompletePanel : MonoBehaviour {
 			frameIndex = 0;
 			_show = true;
 			
-			MusicManager.GetInstance().PlaySE(15, 100, 2);
+			MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_STAGE_COMPLETE, 100, 2);
 		}else{
 			this.transform.localScale = new Vector3(0, 0, 0);
 			_show = false;

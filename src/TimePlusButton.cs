@@ -16,11 +16,11 @@ public class TimePlusButton : MonoBehaviour {
 		}
 		
 		if(UserManager.GetInstance().Corns < UserManager.GetInstance().TIMEPLUS_COST_CORNS){
-			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", 5);
+			MessageWindow.GetInstance().ShowMessage(string.Empty, "Not enough gold coins!!! get more???", MessageWindow.MESSAGE_WINDOW_PURCHASE_IN_GAME);
 			return ;
 		}
 		
-		MusicManager.GetInstance().PlaySE(7, 100, 3);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_MAGIC_CLOCK, 100, 3);
 		// Adds 60 to the engine time; coins are charged after.
 		GameEngine.GetInstance().AddTime(60);		
 		

@@ -78,9 +78,9 @@ public class UserManager
         _stage = BitConverter.ToInt32(data, 14);  // stage
         // The stage is capped at 128 on load, which matches the upper limit the Stage setter
         // enforces.
-        if (_stage > 128)
+        if (_stage > MapPanel.MAX_STAGE)
         {
-            _stage = 128;
+            _stage = MapPanel.MAX_STAGE;
         }
         Debug.Log("User data parse record succeed.  _stage="+_stage);
         _corns = BitConverter.ToInt32(data, 18);  // corns
@@ -165,7 +165,7 @@ public class UserManager
             if (value < 0)
                 return;
 
-            if (value > 128)
+            if (value > MapPanel.MAX_STAGE)
             {
                 return;
             }

@@ -31,7 +31,7 @@ public class VideoADSButtonClickScript : MonoBehaviour
 			PlayerPrefs.SetInt(VIDEO_ADS_TRAINED, 1);
 			PlayerPrefs.Save();
 
-			MessageWindow.GetInstance().ShowMessage( "Free Coins", "Watch a video to get 100 coins?", 8 );
+			MessageWindow.GetInstance().ShowMessage( "Free Coins", "Watch a video to get 100 coins?", MessageWindow.MESSAGE_WINDOW_WATCH_VIDEO );
 		}
 		else
 		{
