@@ -141,8 +141,8 @@ public class AdBannerManager : MonoBehaviour
 	/// Start runs and from static callers.
 	/// </summary>
 	public static bool WillDisplayAD() {//根据是否禁用广告来判断是否需要显示广告
-		int adDisabled0 = PlayerPrefs.GetInt(RECORD_NAME);
-		if (adDisabled0 == 1) {
+		int disabled = PlayerPrefs.GetInt(RECORD_NAME);
+		if (disabled == 1) {
 			return false;
 		} else {
 			return true;

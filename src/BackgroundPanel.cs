@@ -24,7 +24,7 @@ public class BackgroundPanel : MonoBehaviour
     /// <summary>
     /// At 0.004 per frame, fading from 1 down to 0.5 takes 125 frames.
     /// </summary>
-    private float gameBgAlphaStep = 0.004f;
+    private float bgAlphaStep = 0.004f;
 
     // Start is called before the first frame update
     void Start()
@@ -60,7 +60,7 @@ public class BackgroundPanel : MonoBehaviour
         // overshoots its target.
         if (status == STATUS_MAIN)
         {
-            float newAlpha = _sprite.alpha + gameBgAlphaStep;
+            float newAlpha = _sprite.alpha + bgAlphaStep;
             if (newAlpha > mainBgAlpha)
             {
                 newAlpha = mainBgAlpha;
@@ -69,7 +69,7 @@ public class BackgroundPanel : MonoBehaviour
             _borderSprite.color = new Color(1, 1, 1, newAlpha);
         } else if (status == STATUS_MAP)
         {
-            float newAlpha = _sprite.alpha - gameBgAlphaStep;
+            float newAlpha = _sprite.alpha - bgAlphaStep;
             if (newAlpha < mapBgAlpha)
             {
                 newAlpha = mapBgAlpha;
@@ -78,11 +78,11 @@ public class BackgroundPanel : MonoBehaviour
             _borderSprite.color = new Color(1, 1, 1, newAlpha);
         } else
         {
-            float newAlpha = _sprite.alpha - gameBgAlphaStep;
+            float newAlpha = _sprite.alpha - bgAlphaStep;
             if (newAlpha < gameBgAlpha)
             {
                 // From below, as after the map, it rises one step a frame.
-                newAlpha = System.Math.Min(_sprite.alpha + gameBgAlphaStep, gameBgAlpha);
+                newAlpha = System.Math.Min(_sprite.alpha + bgAlphaStep, gameBgAlpha);
             }
             _sprite.color = new Color(1, 1, 1, newAlpha);
             _borderSprite.color = new Color(1, 1, 1, newAlpha);

@@ -329,7 +329,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
         }
     }
 
-    public void NotifyStageFinished(int ss)
+    public void NotifyStageFinished(int stage)
     {
         if (!FB.IsLoggedIn)
         {
@@ -366,11 +366,11 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
 
         for (int i=0;i<friendScores.Count;i++)
         {
-            Dictionary<string, object> _score = (Dictionary<string, object>)friendScores[i];
+            Dictionary<string, object> entry = (Dictionary<string, object>)friendScores[i];
 
-            int score = GraphUtil.GetScoreFromEntry(_score);
+            int score = GraphUtil.GetScoreFromEntry(entry);
 
-            Dictionary<string, object> user = (Dictionary<string, object>)_score["user"];
+            Dictionary<string, object> user = (Dictionary<string, object>)entry["user"];
             string userId = (string)user["id"];
             string userName = (string)user["name"];
 

@@ -10,9 +10,9 @@ public class FloatingText : MonoBehaviour {
     private UILabel _label;
 
     /// <summary>
-    /// Per-frame upward step despite the name; DisplayTextAt overloads with floatSpeed set it.
+    /// Per-frame upward step; the DisplayTextAt overload with floatSpeed sets it.
     /// </summary>
-    private float X_STEP = 0.6f;
+    private float Y_STEP = 0.6f;
 
 	// Use this for initialization
 	void Start () {
@@ -23,9 +23,9 @@ public class FloatingText : MonoBehaviour {
         _label = transform.Find("textLabel").GetComponent(typeof(UILabel)) as UILabel;
 	}
 
-    public void SetXStep(float f)
+    public void SetYStep(float f)
     {
-        X_STEP = f;
+        Y_STEP = f;
     }
 	
 	// Update is called once per frame
@@ -38,7 +38,7 @@ public class FloatingText : MonoBehaviour {
             Destroy(this.gameObject);
         }
 
-        this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y + X_STEP, this.transform.localPosition.z);
+        this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y + Y_STEP, this.transform.localPosition.z);
 
         // From frame 101, alpha drops by 10% per frame, so after 100 more frames it is about
         // 0.9^100 ≈ 0.00003 of its start.

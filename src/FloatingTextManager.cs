@@ -40,7 +40,7 @@ public class FloatingTextManager : MonoBehaviour {
 
         FloatingText floatingTextScript = _currentText.GetComponent(typeof(FloatingText)) as FloatingText;
 
-        floatingTextScript.SetXStep(floatSpeed);
+        floatingTextScript.SetYStep(floatSpeed);
 
         UILabel label = _currentText.transform.Find("textLabel").GetComponent(typeof(UILabel)) as UILabel;
         label.text = message;

@@ -32,11 +32,11 @@ public class FriendScoreItemScript : MonoBehaviour {
 		transform.localPosition = new Vector3(targetPos.x, targetPos.y - FLY_Y_OFFSET, targetPos.z);
 		_moving = true;
 		moveIndex = 0;
-		Transform _inviteButtonTransform = transform.Find("inviteButton");
+		Transform inviteButtonTransform = transform.Find("inviteButton");
 		// Rows without an inviteButton child leave _inviteButton null. OnPress and OnClick touch
 		// it only when noScore is set.
-		if(_inviteButtonTransform != null)
-			_inviteButton  = transform.Find("inviteButton").GetComponent(typeof(UISprite)) as UISprite;
+		if(inviteButtonTransform != null)
+			_inviteButton  = inviteButtonTransform.GetComponent(typeof(UISprite)) as UISprite;
 		_friendIconTexture = transform.Find("iconObj").Find("friendIcon").GetComponent(typeof(UITexture)) as UITexture;
 		if(UserProfileImageManager.GetInstance().IsHaveProfile(_fId)){
 			Material material = new Material(Shader.Find("Unlit/Transparent Colored"));

@@ -116,18 +116,18 @@ public class GameCube : MonoBehaviour {
         }
         
         if (_pendingDestroy) {
-			bool c = false;
+			bool chained = false;
 			_pendingDestroyFrameCount ++;
 			
 			// The equality test fires exactly once; raising _delayFrames after the counter has
 			// passed the target means the trigger frame never comes and the shake never ends.
 			if (_pendingDestroyFrameCount == PENDING_DESTROY_FRAME_COUNT + _delayFrames) {
-				c = InvokeDestroyEffect (false);
+				chained = InvokeDestroyEffect (false);
                 MusicManager.GetInstance().PlaySE(MusicManager.SE_CLIP_SAND, 100, 3);
             }
 			// A chained piece only loses one lock: it snaps back to its saved position and stays
 			// alive instead of being cleared.
-			if (c) {
+			if (chained) {
 				_pendingDestroy = false;
 				_pendingDestroyFrameCount = 0;
                 transform.localPosition = lastPosition;

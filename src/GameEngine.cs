@@ -1453,7 +1453,7 @@ public class GameEngine : MonoBehaviour
 		}
 	}
 
-	private bool CheckIfCanWitchSingle(int xCo,int yCo,int type)
+	private bool CheckIfCanSwitchSingle(int xCo,int yCo,int type)
 	{
 		int sameType;
 		bool switchable = false;
@@ -1615,7 +1615,7 @@ public class GameEngine : MonoBehaviour
 						&& !StageManager.GetInstance().BackgroundBlockDChain(i-1,j)
 						&& !StageManager.GetInstance().BackgroundBlockTChain(i-1,j)
 					   && !StageManager.GetInstance().BackgroundBlockWall(i-1,j)
-					   && CheckIfCanWitchSingle(i-1,j,tmp))
+					   && CheckIfCanSwitchSingle(i-1,j,tmp))
 					{
 						_data[i,j] = tmp;
 						
@@ -1643,7 +1643,7 @@ public class GameEngine : MonoBehaviour
 						&& !StageManager.GetInstance().BackgroundBlockDChain(i+1,j)
 						&& !StageManager.GetInstance().BackgroundBlockTChain(i+1,j)
 					   && !StageManager.GetInstance().BackgroundBlockWall(i+1,j)
-					    && CheckIfCanWitchSingle(i+1,j,tmp))
+					    && CheckIfCanSwitchSingle(i+1,j,tmp))
 					{
 						_data[i,j] = tmp;
 						
@@ -1662,7 +1662,7 @@ public class GameEngine : MonoBehaviour
 						&& !StageManager.GetInstance().BackgroundBlockDChain(i,j-1)
 						&& !StageManager.GetInstance().BackgroundBlockTChain(i,j-1)
 					   &&!StageManager.GetInstance().BackgroundBlockWall(i,j-1)
-					    && CheckIfCanWitchSingle(i,j-1,tmp))
+					    && CheckIfCanSwitchSingle(i,j-1,tmp))
 					{
 						_data[i,j] = tmp;
 						
@@ -1688,7 +1688,7 @@ public class GameEngine : MonoBehaviour
 						&& !StageManager.GetInstance().BackgroundBlockDChain(i,j+1)
 						&& !StageManager.GetInstance().BackgroundBlockTChain(i,j+1)
 					   &&!StageManager.GetInstance().BackgroundBlockWall(i,j+1)
-					   && CheckIfCanWitchSingle(i,j+1,tmp))
+					   && CheckIfCanSwitchSingle(i,j+1,tmp))
 					{
 						_data[i,j] = tmp;
 						

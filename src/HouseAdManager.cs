@@ -282,29 +282,29 @@ public class HouseAdManager : MonoBehaviour
 	/// Out-of-range positions, including the -1 from GetHouseAdTextureExcept, give an empty string
 	/// instead of throwing.
 	/// </summary>
-	public string GetHouseAdAndroidPackageId( int c )
+	public string GetHouseAdAndroidPackageId( int index )
 	{
-		if( c < 0 || c >= adItems.Length )
+		if( index < 0 || index >= adItems.Length )
 			return string.Empty;
 
-		return adItems[ c ].GooglePackage;
+		return adItems[ index ].GooglePackage;
 	}
 
-	public string GetHouseAdiTunesId( int c )
+	public string GetHouseAdiTunesId( int index )
 	{
-		if( c < 0 || c >= adItems.Length )
+		if( index < 0 || index >= adItems.Length )
 			return string.Empty;
 		
-		return adItems[ c ].iTunesId;
+		return adItems[ index ].iTunesId;
 	}
 
 
-	public string GetHouseAdGameName( int c )
+	public string GetHouseAdGameName( int index )
 	{
-		if( c < 0 || c >= adItems.Length )
+		if( index < 0 || index >= adItems.Length )
 			return string.Empty;
 
-		return adItems[ c ].GameName;
+		return adItems[ index ].GameName;
 	}
 
 

@@ -207,10 +207,10 @@ public class MapPanel : MonoBehaviour
 				stageObjs1[i].SetActive(true);
 			}
 
-			MapGoPosX(1,stageObjs1[targetCity-1].transform.localPosition.y);
+			MapGoPosY(1,stageObjs1[targetCity-1].transform.localPosition.y);
 			// While on map 1, map 2 is scrolled to its first chapter's height as measured on map
 			// 1.
-			MapGoPosX(2,stageObjs1[0].transform.localPosition.y);
+			MapGoPosY(2,stageObjs1[0].transform.localPosition.y);
 		}
 		else
 		{
@@ -223,12 +223,12 @@ public class MapPanel : MonoBehaviour
 			{
 				stageObjs2[i-LIST_NUM].SetActive(true);
 			}
-			MapGoPosX(1,stageObjs1[LIST_NUM-1].transform.localPosition.y);
-			MapGoPosX(2,stageObjs2[targetCity-LIST_NUM-1].transform.localPosition.y);
+			MapGoPosY(1,stageObjs1[LIST_NUM-1].transform.localPosition.y);
+			MapGoPosY(2,stageObjs2[targetCity-LIST_NUM-1].transform.localPosition.y);
 		}
 	}
 	
-	public void MapGoPosX(int mI,float targetY)
+	public void MapGoPosY(int mapIndex,float targetY)
 	{
 		// Offset by 120 and clamped to -617..378. The panel moves to -y while its clip moves +y,
 		// which keeps the clip window fixed on screen.
@@ -237,8 +237,8 @@ public class MapPanel : MonoBehaviour
 		if(targetY>MAP_POS_MAX_Y)targetY =MAP_POS_MAX_Y;
 
 		
-		Debug.Log("MapGoPosX  enter  targetY="+targetY);
-		if(mI==1)
+		Debug.Log("MapGoPosY  enter  targetY="+targetY);
+		if(mapIndex==1)
 		{
 			if(currentMapIndex == 1)
 			{
@@ -251,7 +251,7 @@ public class MapPanel : MonoBehaviour
 				panel1.clipRange = new Vector4(panel1.clipRange.x,targetY+MAP_CLIP_OFFSET_Y,panel1.clipRange.z,panel1.clipRange.w);
 			}
 		}
-		else if(mI==2)
+		else if(mapIndex==2)
 		{
 			if(currentMapIndex == 1)
 			{

@@ -55,12 +55,12 @@ public class SettingManager  {
 	}
 
 	public void Flush(){
-		byte[] fB = new byte[ RECORD_LEN ];
+		byte[] record = new byte[ RECORD_LEN ];
 		// BitConverter.GetBytes on a bool yields one byte, 1 or 0, which is copied into its slot.
-		BufferTool.CopyMemory(fB, 0, BitConverter.GetBytes(_magicEffectEnable), 0, 1);
-		BufferTool.CopyMemory(fB, 1, BitConverter.GetBytes(_bgmEnable), 0, 1);
-		BufferTool.CopyMemory(fB, 2, BitConverter.GetBytes(_seEnable), 0, 1);
-		DataManager.saveRecord(RECORD_NAME, fB);
+		BufferTool.CopyMemory(record, 0, BitConverter.GetBytes(_magicEffectEnable), 0, 1);
+		BufferTool.CopyMemory(record, 1, BitConverter.GetBytes(_bgmEnable), 0, 1);
+		BufferTool.CopyMemory(record, 2, BitConverter.GetBytes(_seEnable), 0, 1);
+		DataManager.saveRecord(RECORD_NAME, record);
 		Debug.Log("Setting data Flush:" + _magicEffectEnable + "," + _bgmEnable + "," + _seEnable);
 	}
 	
