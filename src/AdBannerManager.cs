@@ -157,8 +157,7 @@ public class AdBannerManager : MonoBehaviour
 
 	//判断是否广告是Disabled状态的方法
 	public static bool IsAdDisabled() {
-		int disableNum = 0;
-		disableNum = PlayerPrefs.GetInt (RECORD_NAME);
+		int disableNum = PlayerPrefs.GetInt (RECORD_NAME);
 		if (disableNum == 1) {
 			return true;
 		}

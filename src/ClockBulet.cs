@@ -43,7 +43,6 @@ public class ClockBulet : MonoBehaviour {
 			float dY = _targetPos.y - transform.localPosition.y;
 			transform.localPosition = new Vector3(transform.localPosition.x + dX * _speedFacter, transform.localPosition.y + dY * _speedFacter, transform.localPosition.z);
 		}else{
-            ScoreBulet sbScript = transform.GetComponent(typeof(ScoreBulet)) as ScoreBulet;
             GameEngine.GetInstance().AddTime(1.0f);
             Destroy (gameObject);
 		}

@@ -231,9 +231,7 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     {
         Debug.Log("MY_Facebook DeserializeJSONFriendsEx  enter");
         var responseDictionary = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
-        List<object> ret;
-        ret = new List<object>();
-        ret = (List<object>)responseDictionary["data"];
+        List<object> ret = (List<object>)responseDictionary["data"];
         Debug.Log("MY_Facebook DeserializeJSONScoresEx  scores number=" + ret.Count);
         Debug.Log("MY_Facebook DeserializeJSONScoresEx  scores=" + ret.ToString());
         // Deserialising scores also redraws the friend icons on the map as a side effect.
@@ -422,10 +420,8 @@ public class FacebookLeaderboardPannel : MonoBehaviour {
     void TestScores()
     {
         Debug.Log("MY_Facebook TestScores  enter");
-        List<object> scoresList;
         var responseDictionary = MiniJSON.Json.Deserialize(testScores) as Dictionary<string, object>;
-        scoresList = new List<object>();
-        scoresList = (List<object>)responseDictionary["data"];
+        List<object> scoresList = (List<object>)responseDictionary["data"];
         HandleScoresData(scoresList);
 
     }

@@ -673,16 +673,10 @@ public class GameEngine : MonoBehaviour
 	{
 		int type = Random.Range(GAME_CUBE_TYPE1,_cubeTypeCount+1);//include _cubeTypeCount,so "+1"
 
-		int typeX1 = -1;
-		int typeX2 = -1;
-		int typeY1 = -1;
-		int typeY2 = -1;
-
-
-		typeX1 = GetCubeTypeEx1(xCo-1,yCo);
-		typeX2 = GetCubeTypeEx1(xCo-2,yCo);
-		typeY1 = GetCubeTypeEx1(xCo,yCo-1);
-		typeY2 = GetCubeTypeEx1(xCo,yCo-2);
+		int typeX1 = GetCubeTypeEx1(xCo-1,yCo);
+		int typeX2 = GetCubeTypeEx1(xCo-2,yCo);
+		int typeY1 = GetCubeTypeEx1(xCo,yCo-1);
+		int typeY2 = GetCubeTypeEx1(xCo,yCo-2);
 
 		while((type==typeX1 && type==typeX2)
 			  ||(type==typeY1 && type==typeY2))

@@ -119,9 +119,6 @@ public class RewardAdManager : MonoBehaviour
 	/// </summary>
 	public void HandleRewardBasedVideoRewarded( object sender, Reward args )
 	{
-		string type = args.Type;
-		double amount = args.Amount;
-		
 		HandleRewardVideoComplete();
 		
 		AdBannerManager.GetInstance().RequestAdmobRewardVideo();

@@ -31,13 +31,13 @@ public class UserProfileImageManager : MonoBehaviour {
 	}
 
     public string GetFriendNameById(string fid) {
-        string _name = PlayerPrefs.GetString(USER_PROFILE_NAME_PREFIX + fid, string.Empty);
+        string name = PlayerPrefs.GetString(USER_PROFILE_NAME_PREFIX + fid, string.Empty);
         // A missing or empty name yields "..." rather than an empty label.
-        if(_name == null || _name.Equals(string.Empty))
+        if(name == null || name.Equals(string.Empty))
         {
             return "...";
         }
-        return _name;
+        return name;
     }
 	
 	public bool IsHaveProfile(string fid){
