@@ -542,10 +542,10 @@ public class AdBannerManager : MonoBehaviour
 
 
 			//根据次数进行显示
-			int ccType = this.interstitialNextType;
+			int tryType = this.interstitialNextType;
 			int displayedAd = 0;//没有显示任何插页广告之前，值为0
 			for (int i = 0; i < INTERSTITIAL_TYPE_MAX - 1; i++) {//轮换一轮，以确保有插页广告可显示
-				switch (ccType) {
+				switch (tryType) {
 				case INTERSTITIAL_TYPE_APPLOVIN:
 					if (AppLovin.HasPreloadedInterstitial ()) {
 						print ("MyAdLog   ShowInterstitialAD  enter  Displayed Applovin ==== ");
@@ -588,9 +588,9 @@ public class AdBannerManager : MonoBehaviour
 					}
 					break;
 				}
-				ccType++;
-				if (ccType >= INTERSTITIAL_TYPE_MAX) {
-					ccType = INTERSTITIAL_TYPE_APPLOVIN;
+				tryType++;
+				if (tryType >= INTERSTITIAL_TYPE_MAX) {
+					tryType = INTERSTITIAL_TYPE_APPLOVIN;
 				}
 			}//end of for (int i=0;i<INTERSTITIAL_TYPE_MAX-1;i++) //轮换一轮，以确保有插页广告可显示
 
@@ -670,9 +670,9 @@ public class AdBannerManager : MonoBehaviour
 
 	/// <summary>
 	/// Single-network configs override the rotation; config 0 or an unknown value keeps the
-	/// suggested next type ccType.
+	/// suggested next type.
 	/// </summary>
-	private int GetNextInterstitialType (int ccType) {
+	private int GetNextInterstitialType (int suggestedType) {
 		if (interstitialConfig == INTERSTITIAL_APPLOVIN) {
 			return INTERSTITIAL_TYPE_APPLOVIN;
 		}
@@ -688,7 +688,7 @@ public class AdBannerManager : MonoBehaviour
 		if (interstitialConfig == INTERSTITIAL_NONE) {
 			return INTERSTITIAL_TYPE_NONE;
 		}
-		return ccType;
+		return suggestedType;
 	}
 
 

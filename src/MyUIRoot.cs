@@ -35,7 +35,7 @@ public class MyUIRoot : MonoBehaviour
 		int magicHeight = Screen.height*640/Screen.width-960;
 		if(AdBannerManager.WillDisplayAD())
 		{
-			magicHeight -= 85;
+			magicHeight -= AdBannerManager.DEFINE_BANNER_HEIGHT;
 		}
 		magicHeight -= 20;
 		if(magicHeight<=0)magicHeight = 0;
